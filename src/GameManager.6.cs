@@ -119,7 +119,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         }
     }
 
-    private bool AddKeyItem(string eventId, bool allRefresh, bool synthFlag)
+    private bool AddKeyItem(string eventId, bool allRefresh = false, bool synthFlag = false)
     {
         // return value
         bool result = false;

@@ -261,7 +261,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
     // message:ポップアップのタイトル文
     // getNewItem:新規アイテム獲得演出を行うか
     // synthFlag:合成したアイテムかどうか
-    void CreatePopupItem(bool createNew, int type, string message, bool getNewItem, bool synthFlag, KeyItem keyItem, SpareItem spareItem, GimmickItem gimmickItem, string stateCode) {
+    void CreatePopupItem(bool createNew, int type, string message, bool getNewItem = false, bool synthFlag = false, KeyItem keyItem = null, SpareItem spareItem = null, GimmickItem gimmickItem = null, string stateCode = null) {
 
         if (MessageArea != null) {
             PopupItem tmpPopupItem = null;

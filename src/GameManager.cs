@@ -736,7 +736,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
     /// story, so room content never shows under the text. backgroundImageId is not used here;
     /// callers set the background themselves.
     /// </summary>
-    private void DisplayStory(string storyId, string backgroundImageId, bool flag)
+    private void DisplayStory(string storyId, string backgroundImageId, bool flag = false)
     {
         if (StoryDialog != null)
         {
