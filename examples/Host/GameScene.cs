@@ -26,6 +26,14 @@ public class GameScene
     public static GameScene Build(string dataFolder, string snsServiceUrl = null)
     {
         Engine.Reset();
+        // The plug-ins' state goes with the old world.
+        GoogleMobileAds.Api.BannerView.ResetForHost();
+        GoogleMobileAds.Api.RewardBasedVideoAd.ResetForHost();
+        NendUnityPlugin.AD.Video.NendAdRewardedVideo.ResetForHost();
+        Maio.ResetForHost();
+        SaveGameFree.Saver.ResetForHost();
+        SocialConnector.SocialConnector.ResetForHost();
+        AndroidSocialGate.ResetForHost();
         Application.persistentDataPath = dataFolder;
         Application.temporaryCachePath = Path.Combine(dataFolder, "cache");
         Directory.CreateDirectory(Application.temporaryCachePath);
@@ -120,7 +128,10 @@ public class GameScene
         Sns = Add<AwsSnsManager>(snsObject);
         if (snsServiceUrl != null)
         {
+            // Push registration goes to the loopback responder, never to AWS.
             Sns.serviceUrl = snsServiceUrl;
+            Sns.platformApplicationArn = "arn:aws:sns:ap-northeast-1:000000000000:app/GCM/escape";
+            Sns.deviceToken = "host-device-token";
         }
 
         var gestureObject = new GameObject("GameGestureManager");
@@ -492,7 +503,7 @@ public class GameScene
             ("title", Game.topView), ("story", Game.StoryDialog), ("ending", Game.EndingDialog), ("init", Game.initDialog),
             ("finish", Game.finishDialog), ("menu", Game.MenuDialog), ("hints", Game.HintDialog),
             ("item popup", Game.popupDialog1), ("spare popup", Game.popupDialog2), ("puzzle", Game.popupDialog3),
-            ("message", Game.MessageArea), ("fading", Game.fadeDialog1) })
+            ("message", Game.MessageArea) })
         {
             if (pair.Item2 != null && pair.Item2.activeInHierarchy)
             {
