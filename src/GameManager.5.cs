@@ -170,11 +170,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                                             {
                                                 saveData.gameBoolDatas.AddOrReplace(rectTransform.parent.parent.name + " " + rectTransform.gameObject.name + " " + objectTransform.gameObject.name + " " + spriteRename, true);
                                                 // The copy of the same object in the background room
-                                                // is flagged and hidden too, so the item does not
-                                                // still show there after the popup closes.
-                                                if (linkedBackgroundItemForPopup != null && !saveData.gameBoolDatas.TryGetValueEx(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + objectTransform.gameObject.name + " " + spriteRename, false))
+                                                // (the spot's Item) is flagged under its own node name
+                                                // and hidden too, so the item does not still show
+                                                // there after the popup closes, a move or a reload.
+                                                if (linkedBackgroundItemForPopup != null && !saveData.gameBoolDatas.TryGetValueEx(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + linkedBackgroundItemForPopup.gameObject.name + " " + spriteRename, false))
                                                 {
-                                                    saveData.gameBoolDatas.AddOrReplace(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + objectTransform.gameObject.name + " " + spriteRename, true);
+                                                    saveData.gameBoolDatas.AddOrReplace(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + linkedBackgroundItemForPopup.gameObject.name + " " + spriteRename, true);
                                                     linkedBackgroundItemForPopup.gameObject.SetActive(false);
                                                 }
                                             }
@@ -189,9 +190,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                                             if (!saveData.gameBoolDatas.TryGetValueEx(rectTransform.parent.parent.name + " " + rectTransform.gameObject.name + " " + objectTransform.gameObject.name + " " + spriteRename, false))
                                             {
                                                 saveData.gameBoolDatas.AddOrReplace(rectTransform.parent.parent.name + " " + rectTransform.gameObject.name + " " + objectTransform.gameObject.name + " " + spriteRename, true);
-                                                if (linkedBackgroundItemForPopup != null && !saveData.gameBoolDatas.TryGetValueEx(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + objectTransform.gameObject.name + " " + spriteRename, false))
+                                                if (linkedBackgroundItemForPopup != null && !saveData.gameBoolDatas.TryGetValueEx(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + linkedBackgroundItemForPopup.gameObject.name + " " + spriteRename, false))
                                                 {
-                                                    saveData.gameBoolDatas.AddOrReplace(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + objectTransform.gameObject.name + " " + spriteRename, true);
+                                                    saveData.gameBoolDatas.AddOrReplace(currentRoomItem.roomId + " " + linkedBackgroundItemForPopup.parent.gameObject.name + " " + linkedBackgroundItemForPopup.gameObject.name + " " + spriteRename, true);
                                                     linkedBackgroundItemForPopup.gameObject.SetActive(false);
                                                 }
                                             }

@@ -563,7 +563,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
 			firstIndex = index - 5 + 1;
 			Canvas.ForceUpdateCanvases();
 			headerScrollContent.anchoredPosition = new Vector2(0 - (firstIndex * (cellSizeX + spaceX)), headerScrollContent.anchoredPosition.y);
-			OnChangedScrollByGetItem(index);
+			OnChangedScrollByGetItem(firstIndex);
 		} else if (firstIndex <= index && (firstIndex + 5) > index) {
 			OnChangedScrollByGetItem(firstIndex);
 		} else {

@@ -867,10 +867,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
         StartCoroutine (DelayMethod (1.5f, (() => {
             
             LoadProcess ();
+            StartProcess ();
             
         })));
-        
-        StartProcess ();
     }
     
     

@@ -574,6 +574,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
             // Zucks広告有効化
             bannerView1.Show();
             bannerView2.Show();
+            FooterAdAreaBootFlag = true;
             menBanner.enabled = true;
 
             bool dlgShow = false;

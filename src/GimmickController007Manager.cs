@@ -45,7 +45,7 @@ public class GimmickController007Manager : MonoBehaviour
     [SerializeField]
     public SpriteAtlas spriteAtlasGimmick;
 
-    void Awake()
+    void Start()
     {
         InitializeInputList();
         LoadStatusFromSaveData();

@@ -473,7 +473,7 @@ public class SelectHintController : MonoBehaviour {
 	public void ResetUnlockDataForParentList() {
 		RectTransform scrollContentRt = listParentView.transform.Find("Viewport/Content") as RectTransform;
 		// Loops over childCount but indexes hintButtonList, which assumes the content holds only
-		// these buttons in list order. The reset flags are not saved here.
+		// these buttons in list order. Each button is then pointed at the save's hint item.
 		for (int i = 0; i < scrollContentRt.childCount; i++) {
 			GameObject selectHintButton = hintButtonList [i];
 			SelectHintButton script = selectHintButton.GetComponent<SelectHintButton> ();
@@ -493,6 +493,7 @@ public class SelectHintController : MonoBehaviour {
 				hintLockImage.enabled = true;
 				script.hintItem.unlockAnswer = false;
 			}
+			script.hintItem = SingletonMonoBehaviour<GameManager>.Instance.saveData.hintDatas [i];
 		}
 	}
 

@@ -200,7 +200,8 @@ public class GameScene
         var closeButton = Node("CloseButton", ui, false);
 
         var fadeDialog = Node("FadeDialog1", ui);
-        Add<Image>(fadeDialog);
+        // Clear until a fade covers the room (a Continue never fades it in).
+        Add<Image>(fadeDialog).enabled = false;
         Add<FadeController>(fadeDialog);
 
         var topView = Node("TopView", ui, false);
@@ -373,7 +374,7 @@ public class GameScene
                 {
                     var e = Node(spot, eventArea);
                     Node("TouchPoint", e.transform, false);
-                    Add<SpriteRenderer>(Node("Object", e.transform, false));
+                    Add<SpriteRenderer>(Node("Object", e.transform, false)).sprite = Sprite.CreateBlank("placeholder");
                 }
                 var event7 = Node("Event7", eventArea);
                 var flash = Add<FlashController>(event7);
