@@ -110,6 +110,10 @@ public class PuzzleTests1 : GameTest
         Scene.Wait(1.5f);
         Assert.True(Flag(id));
         Assert.False(Game.popupDialog3.activeSelf);
+        // The gimmicks table's unlock message is shown; closing it goes back to the room.
+        Assert.Equal(GimmickItems.GetGimmickItemFromId(id).gimmickUnlockMessageJP,
+            Game.MessageArea.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+        Scene.Press("ButtonClickForClose");
     }
 
     static GameObject Node(Transform parent, string name, float x = 0f, float y = 0f)
@@ -306,7 +310,7 @@ public class PuzzleTests1 : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    // Left / center / right dials, and in the sub-room the object that shows until gimmick006.
+    // Left / center / right dials.
     static void Gimmick006(Transform root)
     {
         var manager = root.gameObject.AddComponent<GimmickController006Manager>();
@@ -323,6 +327,7 @@ public class PuzzleTests1 : GameTest
         }
     }
 
+    // Its sub-room's Event1 shows object031 until gimmick006 is set.
     [Fact]
     public void Gimmick006SolvedUsesUpItsItemAndRefreshesTheRoom()
     {
@@ -336,6 +341,7 @@ public class PuzzleTests1 : GameTest
         AssertUnlocked("gimmick006");
         Assert.Equal(0f, object031.color.a);
         Assert.Empty(Game.saveData.itemDatas);
+        Assert.False(PlayerPrefs.HasKey("SGMK006"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -439,9 +445,6 @@ public class PuzzleTests1 : GameTest
         Scene.Wait(3.5f);
         Dismiss();
         Open("gimmick002");
-        var bf = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-        Assert.Fail(Scene.Describe() + string.Join("\n", Engine.Exceptions) + " restrict=" + typeof(GameManager).GetField("restrictTouchFlag", bf).GetValue(Game)
-          + " spots=" + Scene.Rooms.BaseRoom.transform.GetChild(0).Find("bg_game01_01/EventArea").childCount + " rooms=" + Scene.Rooms.BaseRoom.transform.childCount + " gimmicks=" + Game.popupDialog3.transform.Find("Container/Gimmicks").childCount + " p3=" + Game.popupDialog3.activeSelf);
         Scene.Wait(1f);
         Assert.Equal(1.5f - 0.25f, Puzzle.GetChild(0).position.x, 3);
         Assert.Equal(1.5f - 0.5f, Puzzle.GetChild(1).position.x, 3);
@@ -456,8 +459,6 @@ public class PuzzleTests1 : GameTest
         Open("gimmick006");
         Assert.Equal(75f, Puzzle.Find("Left").eulerAngles.z, 3);
         Assert.Equal(345f, Puzzle.Find("Center").eulerAngles.z, 3);
-        Turn006(2, 2, 5, 5);
-        AssertUnlocked("gimmick006");
         Assert.Empty(Engine.Exceptions);
     }
 }

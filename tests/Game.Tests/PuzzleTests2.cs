@@ -10,7 +10,7 @@ using Xunit;
 public class PuzzleTests2 : GameTest
 {
     static readonly Vector3[] At = { new Vector3(-2, 0, 0), new Vector3(0, -2, 0), new Vector3(2, 0, 0) };
-    static readonly bool[] Grid007 = { false, true, true, true, true, true, false, false, false, false, true, true, true, true, false, true, false, false, false, true, false, true, true, true, false };
+    const string Grid007 = "01111" + "10000" + "11110" + "10001" + "01110";
 
     // Prefabs/<id>: a board node holding the manager, its children the buttons with the controller; a button
     // shows the sprite of sprite(i) (an Image), or for a controller with buttonText a Text child showing "0".
@@ -50,20 +50,22 @@ public class PuzzleTests2 : GameTest
         Puzzle<GimmickController011Manager, GimmickController011>("gimmick011", 4, i => "gimmick011_bt_a");
     }
 
-    // The first room with a LOOK_GIMMICK spot for each id (At[0], At[1], ...), then a new game in it.
+    // The puzzles and the first room with a LOOK_GIMMICK spot for each id (At[0], At[1], ...).
+    static Action<GameScene> Room(params string[] ids) => s =>
+    {
+        Prefabs();
+        Spots.Room("bg_game01_01", view =>
+        {
+            for (int i = 0; i < ids.Length; i++)
+            {
+                Spots.Add(view, "Event" + (i + 1), "MainRoom", At[i], Spots.Event(EventType.LOOK_GIMMICK, ids[i]));
+            }
+        });
+    };
+
     void Play(params string[] ids)
     {
-        NewGame(s =>
-        {
-            Prefabs();
-            Spots.Room("bg_game01_01", view =>
-            {
-                for (int i = 0; i < ids.Length; i++)
-                {
-                    Spots.Add(view, "Event" + (i + 1), "MainRoom", At[i], Spots.Event(EventType.LOOK_GIMMICK, ids[i]));
-                }
-            });
-        });
+        NewGame(Room(ids));
         Clear();
     }
 
@@ -111,7 +113,7 @@ public class PuzzleTests2 : GameTest
         var board = Open<GimmickController007Manager>(0, "gimmick007");
         for (int i = 0; i < 25; i++)
         {
-            if (Grid007[i])
+            if (Grid007[i] == '1')
             {
                 Click(Button<GimmickController007>(board, i).OnButtonClick);
             }
@@ -134,7 +136,7 @@ public class PuzzleTests2 : GameTest
     }
 
     [Fact]
-    public void Gimmick009OpensAfterThreePuzzlesUnderTheDoorSpotAndRefreshesTheRoom()
+    public void Gimmick009OpensAfterThreePuzzlesOverTheDoorAndRefreshesTheRoom()
     {
         NewGame(s =>
         {
@@ -142,9 +144,9 @@ public class PuzzleTests2 : GameTest
             Spots.Room("bg_game01_01", view => Spots.Add(view, "Event1", "MainRoom", At[0], Spots.Event(EventType.MOVE_MAIN_ROOM, "bg_game01_03")));
             Spots.Room("bg_game01_03", view =>
             {
-                Spots.Child(Spots.Add(view, "Event1", "MainRoom", At[1], Spots.Event(EventType.LOOK_GIMMICK, "gimmick009")), "Object", "object040");
-                // The door to bg_game02_01 under the chest: the last spot the tap reaches, locked until gimmick009.
-                Spots.Add(view, "Event2", "MainRoom", At[1], Spots.Event(EventType.MOVE_MAIN_ROOM, "bg_game02_01", "", "", "gimmick009"));
+                // The door to bg_game02_01 behind the chest, locked until gimmick009: the tap reaches it last.
+                Spots.Add(view, "Event1", "MainRoom", At[1], Spots.Event(EventType.MOVE_MAIN_ROOM, "bg_game02_01", "", "", "gimmick009"));
+                Spots.Child(Spots.Add(view, "Event2", "MainRoom", At[1], Spots.Event(EventType.LOOK_GIMMICK, "gimmick009")), "Object", "object040");
             });
         });
         Clear();
@@ -173,8 +175,8 @@ public class PuzzleTests2 : GameTest
         AssertUnlocked("gimmick009");
         Assert.False(PlayerPrefs.HasKey("SGMK009"));
         Transform room = Scene.Rooms.CurrentParentRoom.transform.Find("bg_game01_03/EventArea");
-        Assert.Equal(0f, room.Find("Event1/Object").GetComponent<Image>().color.a);
-        Assert.Equal("bg_game02_01", room.Find("Event2").GetComponent<TouchEvent>().eventItemList[0].eventId);
+        Assert.Equal(0f, room.Find("Event2/Object").GetComponent<Image>().color.a);
+        Assert.Equal("bg_game02_01", room.Find("Event1").GetComponent<TouchEvent>().eventItemList[0].eventId);
     }
 
     [Fact]
@@ -326,16 +328,7 @@ public class PuzzleTests2 : GameTest
         }
         Scene.Press("ButtonClickForClose");
 
-        Scene = GameScene.Build(DataFolder);
-        Prefabs();
-        Spots.Room("bg_game01_01", view =>
-        {
-            for (int i = 0; i < ids.Length; i++)
-            {
-                Spots.Add(view, "Event" + (i + 1), "MainRoom", At[i], Spots.Event(EventType.LOOK_GIMMICK, ids[i]));
-            }
-        });
-        Scene.Wake();
+        Boot(Room(ids));
         Scene.Press("ButtonClickForContinue");
         Scene.Wait(3.5f);
         Clear();
@@ -346,7 +339,7 @@ public class PuzzleTests2 : GameTest
         Click(Button<GimmickController007>(grid, 0).OnButtonClick);
         for (int i = 2; i < 25; i++)
         {
-            if (Grid007[i])
+            if (Grid007[i] == '1')
             {
                 Click(Button<GimmickController007>(grid, i).OnButtonClick);
             }
@@ -425,6 +418,13 @@ public class PuzzleTests2 : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    (string, Func<float>)[] Flash()
+    {
+        var flash = Scene.Rooms.CurrentParentRoom.transform.Find("bg_game01_02a/EventArea/Event7").GetComponent<FlashController>();
+        int[] groups = { 0, 0, 1, 1, 2, 2, 2, 3, 3, 4, 4, 4, 5, 5 };
+        return flash.imageList.Select((go, i) => ("group" + groups[i], (Func<float>)(() => go.GetComponent<SpriteRenderer>().color.a))).ToArray();
+    }
+
     [Fact]
     public void FlashControllerFlashesItsSixGroupsOnceGimmick006IsSetAndRestartsOnContinue()
     {
@@ -438,7 +438,6 @@ public class PuzzleTests2 : GameTest
         };
         NewGame(rooms);
         Clear();
-        Game.saveData.gameBoolDatas["gimmick006"] = true;
         Scene.TapWorld(At[0]);
         Scene.Wait(3f);
         Clear();
@@ -446,25 +445,20 @@ public class PuzzleTests2 : GameTest
         Scene.Wait(0.4f);
         Assert.Equal("bg_game01_02a", Scene.Rooms.CurrentRoomItem.roomId);
         Clear();
+        Assert.Empty(Risings(1.5f, Flash()));
 
-        var flash = Scene.Rooms.CurrentParentRoom.transform.Find("bg_game01_02a/EventArea/Event7").GetComponent<FlashController>();
-        int[] groups = { 0, 0, 1, 1, 2, 2, 2, 3, 3, 4, 4, 4, 5, 5 };
-        var images = flash.imageList.Select((go, i) => ("group" + groups[i], (Func<float>)(() => go.GetComponent<SpriteRenderer>().color.a))).ToArray();
-        var seen = Risings(13f, images);
-        var cycle = new[] { 0, 0, 1, 1, 2, 2, 2, 3, 3, 4, 4, 4, 5, 5 }.Select(g => "group" + g);
-        Assert.Equal(cycle.Concat(cycle), seen.Take(28));
-        Scene.Wait(1f);
+        // Two cycles of the six groups (0-1, 2-3, 4-6, 7-8, 9-11, 12-13) once gimmick006 is set.
+        Game.saveData.gameBoolDatas["gimmick006"] = true;
+        var cycle = new[] { 0, 0, 1, 1, 2, 2, 2, 3, 3, 4, 4, 4, 5, 5 }.Select(g => "group" + g).ToArray();
+        Assert.Equal(cycle.Concat(cycle), Risings(13f, Flash()));
+        Scene.Press("ButtonClickForMenu");
+        Scene.Press("ButtonClickForMenuClose");
 
         // Continue lands in the close-up again, and LoadProcess restarts the flashing there.
-        Scene = GameScene.Build(DataFolder);
-        rooms(Scene);
-        Scene.Wake();
+        Boot(rooms);
         Scene.Press("ButtonClickForContinue");
         Scene.Wait(0.1f);
-        flash = Scene.Rooms.CurrentParentRoom.transform.Find("bg_game01_02a/EventArea/Event7").GetComponent<FlashController>();
-        Assert.True(flash.gameObject.activeInHierarchy);
-        images = flash.imageList.Select((go, i) => ("group" + groups[i], (Func<float>)(() => go.GetComponent<SpriteRenderer>().color.a))).ToArray();
-        Assert.Equal(cycle, Risings(6.2f, images));
+        Assert.Equal(cycle, Risings(6.2f, Flash()));
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -4,8 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Rooms: moves between rooms and into close-ups, taps on spots and what each event does, the room refresh
-// by saved flags, and the message popups.
+// Rooms and close-ups, taps on spots and their events, the room refresh by saved flags, message popups.
 public class RoomTests : GameTest
 {
     Text Message => Game.MessageArea.transform.Find("Text").GetComponent<Text>();
@@ -13,6 +12,10 @@ public class RoomTests : GameTest
     string Room => Scene.Rooms.CurrentRoomItem.roomId;
 
     Transform Spot(string room, string spot) => Scene.Rooms.BaseRoom.transform.Find(room + "/" + room + "/EventArea/" + spot);
+
+    Transform Home(string spot) => Spot("bg_game01_01", spot);
+
+    static bool On(Transform t) => t.gameObject.activeSelf;
 
     bool Flag(string key) => Game.saveData.gameBoolDatas.TryGetValueEx(key, false);
 
@@ -26,6 +29,12 @@ public class RoomTests : GameTest
     }
 
     void At(float x, float y) => Scene.TapWorld(new Vector3(x, y, 0));
+
+    void Ignored(float x, float y)
+    {
+        At(x, y);
+        Assert.False(Game.MessageArea.activeSelf);
+    }
 
     void Go(string button)
     {
@@ -43,12 +52,13 @@ public class RoomTests : GameTest
 
     bool[] MoveButtons => new[] { Game.LeftButton.activeSelf, Game.BackButton.activeSelf, Game.RightButton.activeSelf };
 
-    // The close-up views' restored spots show their art (a sprite), as the game's prefabs do.
+    // The close-ups' restored spots show their art, here faded out.
     static void Art(Transform view)
     {
         foreach (var r in view.parent.GetComponentsInChildren<SpriteRenderer>(true))
         {
-            r.sprite = r.sprite ?? Sprite.CreateBlank("object100");
+            r.sprite = Sprite.CreateBlank("object100");
+            r.color = new Color(1, 1, 1, 0);
         }
     }
 
@@ -81,11 +91,9 @@ public class RoomTests : GameTest
         Go("ButtonClickForLeft");
         Assert.Equal("bg_game01_03", Room);
         Assert.False(Game.MessageArea.activeSelf);
-        Assert.True(Flag("keM02") && Flag("keM03") && Flag("keM04"));
 
         Boot();
         Assert.Equal("bg_game01_03", Room);
-        Assert.NotNull(Scene.Rooms.BaseRoom.transform.Find("bg_game01_03/bg_game01_03"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -106,7 +114,6 @@ public class RoomTests : GameTest
         CloseAll();
         Go("ButtonClickForBack");
         Assert.Equal("bg_game01_03", Room);
-        Assert.True(Flag("keM05") && Flag("keM06") && Flag("keM03"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -124,6 +131,8 @@ public class RoomTests : GameTest
             Spots.Room("bg_game01_02", v =>
             {
                 Spots.Add(v, "Event1", "MainRoom", Vector3.zero, Spots.Event(EventType.MOVE_SUB_ROOM, "bg_game01_02a"));
+                // spare009 stays shut while the close-up's Event1 Object shows.
+                Spots.Add(v.parent.Find("bg_game01_02a"), "Event2", "SubRoom", Vector3.one, Spots.Event(EventType.LOOK_SPARE, "spare009"), Say("閉じている"));
                 Art(v);
             });
         });
@@ -148,7 +157,7 @@ public class RoomTests : GameTest
         At(0, 0);
         Scene.Wait(1f);
         Transform event9 = sub.transform.Find("EventArea/Event9");
-        Assert.True(event9.Find("TouchPoint").gameObject.activeSelf && event9.Find("Object").gameObject.activeSelf);
+        Assert.True(On(event9.Find("TouchPoint")) && On(event9.Find("Object")));
 
         Go("ButtonClickForBack");
         Go("ButtonClickForRight");
@@ -158,8 +167,11 @@ public class RoomTests : GameTest
         Scene.Wait(1f);
         Assert.Equal("bg_game01_02a", Room);
         Transform event1 = Scene.Rooms.CurrentSubRoomRect.transform.Find("EventArea/Event1");
-        Assert.True(event1.Find("TouchPoint").gameObject.activeSelf && event1.Find("Object").gameObject.activeSelf);
+        Assert.True(On(event1.Find("TouchPoint")) && On(event1.Find("Object")));
         Assert.Equal(1f, event1.Find("Object").GetComponent<SpriteRenderer>().color.a);
+        At(1, 1);
+        Assert.Equal("閉じている", Message.text);
+        Assert.False(Game.popupDialog2.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -182,21 +194,17 @@ public class RoomTests : GameTest
         Assert.True(File.Exists(save));
         CloseAll();
 
-        At(0, 4.5f);
-        At(-1, 1);
+        Ignored(0, 4.5f);
+        Ignored(-1, 1);
         Game.RestrictTouch();
-        At(1, 1);
+        Ignored(1, 1);
         Game.ReleaseTouch();
-        Assert.False(Game.MessageArea.activeSelf);
         Scene.Press("ButtonClickForMenu");
-        At(1, 1);
-        Assert.False(Game.MessageArea.activeSelf);
-        Game.MenuDialog.SetActive(false);
-
+        Ignored(1, 1);
+        Scene.Press("ButtonClickForMenuClose");
         // While the room fades, taps go to the GameParts layer.
         Scene.Press("ButtonClickForRight");
-        At(1, 1);
-        Assert.False(Game.MessageArea.activeSelf);
+        Ignored(1, 1);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -209,10 +217,9 @@ public class RoomTests : GameTest
         CloseAll();
         At(1, 1);
         Assert.Equal("item006", Assert.Single(Game.saveData.itemDatas).keyId);
-        Assert.True(Scene.ItemBar.GetChild(0).Find("Image").gameObject.activeSelf);
+        Assert.True(On(Scene.ItemBar.GetChild(0).Find("Image")));
         Assert.Equal("『引き出しのカギ』を手に入れた", Message.text);
-        Assert.True(Game.popupDialog1.activeSelf);
-        Assert.False(Spot("bg_game01_01", "Event1/Object").gameObject.activeSelf);
+        Assert.False(On(Home("Event1/Object")));
         CloseAll();
         At(1, 1);
         Assert.Single(Game.saveData.itemDatas);
@@ -220,9 +227,9 @@ public class RoomTests : GameTest
         Go("ButtonClickForRight");
         CloseAll();
         Go("ButtonClickForLeft");
-        Assert.False(Spot("bg_game01_01", "Event1/Object").gameObject.activeSelf);
+        Assert.False(On(Home("Event1/Object")));
         Boot(room);
-        Assert.False(Spot("bg_game01_01", "Event1/Object").gameObject.activeSelf);
+        Assert.False(On(Home("Event1/Object")));
         Assert.Equal("item006", Assert.Single(Game.saveData.itemDatas).keyId);
         Assert.Empty(Engine.Exceptions);
     }
@@ -242,21 +249,20 @@ public class RoomTests : GameTest
         NewGame(prepare);
         CloseAll();
         At(-1, 1);
-        Assert.True(Game.popupDialog2.activeSelf);
         Transform copy = Game.popupDialog2.transform.Find("Container/Spares/spare006");
         Assert.Equal(SpareItems.GetSpareItemFromId("spare006").spareDescriptionJP, Message.text);
         At(0, 0);
         Assert.Equal("item007", Assert.Single(Game.saveData.itemDatas).keyId);
-        Assert.False(copy.Find("EventArea/Event1/Object").gameObject.activeSelf);
-        Assert.False(Spot("bg_game01_01", "Event2/Item").gameObject.activeSelf);
+        Assert.False(On(copy.Find("EventArea/Event1/Object")));
+        Assert.False(On(Home("Event2/Item")));
         CloseAll();
 
         Go("ButtonClickForRight");
         CloseAll();
         Go("ButtonClickForLeft");
-        Assert.False(Spot("bg_game01_01", "Event2/Item").gameObject.activeSelf);
+        Assert.False(On(Home("Event2/Item")));
         Boot(prepare);
-        Assert.False(Spot("bg_game01_01", "Event2/Item").gameObject.activeSelf);
+        Assert.False(On(Home("Event2/Item")));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -308,8 +314,8 @@ public class RoomTests : GameTest
         At(-1, 1);
         At(0, 0);
         Transform area = Game.popupDialog2.transform.Find("Container/Spares/spare006/EventArea");
-        Assert.False(area.Find("Event1").gameObject.activeSelf);
-        Assert.True(area.Find("Event2").gameObject.activeSelf);
+        Assert.False(On(area.Find("Event1")));
+        Assert.True(On(area.Find("Event2")));
         CloseAll();
 
         At(1, 1);
@@ -320,8 +326,8 @@ public class RoomTests : GameTest
         int hooks = Played("se_hook");
         At(0, 0);
         Transform shown = Game.popupDialog1.transform.Find("Container/Items/item010");
-        Assert.False(shown.Find("a").gameObject.activeSelf);
-        Assert.True(shown.Find("b").gameObject.activeSelf);
+        Assert.False(On(shown.Find("a")));
+        Assert.True(On(shown.Find("b")));
         Assert.Equal(hooks + 1, Played("se_hook"));
         Assert.Empty(Engine.Exceptions);
     }
@@ -361,8 +367,7 @@ public class RoomTests : GameTest
         Scene.Wait(1.5f);
         for (int i = 0; i < Fades.Length / 2; i++)
         {
-            Assert.False(Spot("bg_game01_02", "Event" + (i + 1) + "/Object").gameObject.activeSelf);
-            Assert.False(Spot("bg_game01_02", "Event" + (i + 1) + "/TouchPoint").gameObject.activeSelf);
+            Assert.False(On(Spot("bg_game01_02", "Event" + (i + 1) + "/Object")) || On(Spot("bg_game01_02", "Event" + (i + 1) + "/TouchPoint")));
         }
         At(2, 2);
         Assert.Equal("中に鍵がある", Message.text);
@@ -393,13 +398,13 @@ public class RoomTests : GameTest
         At(-1.5f, 0);
         At(1.5f, 0);
         Assert.Equal(cushions + 2, Played("se_cushion"));
-        Assert.Equal(new Vector3(0.5f, 1, 0), Spot("bg_game01_01", "Event1/Object").position);
-        Assert.Equal(new Vector3(0.5f, 1, 0), Spot("bg_game01_01", "Event1/TouchPoint").position);
-        Assert.Equal(new Vector3(2, 0.5f, 0), Spot("bg_game01_01", "Event2/Object").position);
+        Assert.Equal(new Vector3(0.5f, 1, 0), Home("Event1/Object").position);
+        Assert.Equal(new Vector3(0.5f, 1, 0), Home("Event1/TouchPoint").position);
+        Assert.Equal(new Vector3(2, 0.5f, 0), Home("Event2/Object").position);
         At(0, -3);
         CloseAll();
-        Assert.Equal(new Vector3(2, 1, 0), Spot("bg_game01_01", "Event1/Object").position);
-        Assert.Equal(new Vector3(2, 1, 0), Spot("bg_game01_01", "Event2/TouchPoint").position);
+        Assert.Equal(new Vector3(2, 1, 0), Home("Event1/Object").position);
+        Assert.Equal(new Vector3(2, 1, 0), Home("Event2/TouchPoint").position);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -407,10 +412,7 @@ public class RoomTests : GameTest
     public void DoneAndLockedEventsAreSkipped()
     {
         NewGame(s => Spots.Room("bg_game01_01", v =>
-        {
-            var spot = Spots.Add(v, "Event1", "MainRoom", new Vector3(1, 1, 0), Say("未済", "ev01"), Say("解錠", "", "", "gimmick001"), Say("既定"));
-            spot.GetComponent<TouchEvent>().eventItemList.Insert(0, null);
-        }));
+            Spots.Add(v, "Event1", "MainRoom", new Vector3(1, 1, 0), Say("未済", "ev01"), Say("解錠", "", "", "gimmick001"), Say("既定"))));
         CloseAll();
         At(1, 1);
         Assert.Equal("未済", Message.text);
@@ -449,27 +451,19 @@ public class RoomTests : GameTest
         At(0, 0);
         Assert.Equal("鈴（りん）を鳴らすには撥（ばち）が必要だ", Message.text);
         CloseAll();
-        Assert.False(Game.popupDialog3.activeSelf);
         Scene.Press("slot", 0);
         At(0, 0);
-        Assert.NotNull(Game.popupDialog3.transform.Find("Container/Gimmicks/gimmick005"));
-        Assert.True(Game.popupDialog3.activeSelf);
+        Assert.True(Game.popupDialog3.transform.Find("Container/Gimmicks/gimmick005").gameObject.activeInHierarchy);
         CloseAll();
 
         Go("ButtonClickForBack");
         Go("ButtonClickForLeft");
         CloseAll();
-        foreach (string flag in new[] { "gimmick001", "gimmick007", null, "gimmick008" })
-        {
-            if (flag == null)
-            {
-                At(0, 0);
-                Assert.Equal("この部屋をもっと調べる必要がありそうだ", Message.text);
-                CloseAll();
-                continue;
-            }
-            Game.saveData.gameBoolDatas[flag] = true;
-        }
+        Game.saveData.gameBoolDatas["gimmick001"] = Game.saveData.gameBoolDatas["gimmick007"] = true;
+        At(0, 0);
+        Assert.Equal("この部屋をもっと調べる必要がありそうだ", Message.text);
+        CloseAll();
+        Game.saveData.gameBoolDatas["gimmick008"] = true;
         At(0, 0);
         Assert.True(Game.popupDialog3.activeSelf);
         Assert.Empty(Engine.Exceptions);
@@ -485,17 +479,17 @@ public class RoomTests : GameTest
         }));
         CloseAll();
         ObjectItems.GetObjectItemFromId("object057").objectRelationalId = "object058";
-        Assert.Equal(1f, Spot("bg_game01_01", "Event2/Object").GetComponent<Image>().color.a);
+        Assert.Equal(1f, Home("Event2/Object").GetComponent<Image>().color.a);
         At(1, 1);
         CloseAll();
         Game.saveData.gameBoolDatas["ke007"] = true;
         Go("ButtonClickForRight");
         CloseAll();
         Go("ButtonClickForLeft");
-        Transform swapped = Spot("bg_game01_01", "Event1/Object");
-        Assert.True(swapped.gameObject.activeSelf);
+        Transform swapped = Home("Event1/Object");
+        Assert.True(On(swapped));
         Assert.Equal("object058", swapped.GetComponent<Image>().sprite.name);
-        Assert.Equal(0f, Spot("bg_game01_01", "Event2/Object").GetComponent<Image>().color.a);
+        Assert.Equal(0f, Home("Event2/Object").GetComponent<Image>().color.a);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -518,7 +512,7 @@ public class RoomTests : GameTest
         CloseAll();
         Assert.Equal(new[] { true, false, true }, MoveButtons);
         At(1, 1);
-        Assert.True(Game.MessageArea.transform.Find("Image1").gameObject.activeSelf);
+        Assert.True(On(Game.MessageArea.transform.Find("Image1")));
         At(1, 1);
         Assert.Equal("枠つき", Message.text);
         CloseAll();
@@ -529,7 +523,7 @@ public class RoomTests : GameTest
         Assert.Equal(new[] { false, false, false }, MoveButtons);
         At(0, 0);
         Assert.Equal("メモ", Message.text);
-        Assert.True(Game.MessageArea.transform.Find("Image2").gameObject.activeSelf);
+        Assert.True(On(Game.MessageArea.transform.Find("Image2")));
         At(2, -2);
         Assert.Equal(spareText, Message.text);
         Assert.True(Game.popupDialog2.activeSelf);

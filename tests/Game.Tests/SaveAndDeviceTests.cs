@@ -16,7 +16,7 @@ public class SaveAndDeviceTests : GameTest
     [Fact]
     public void JsonSaveKeepsFlagsWhenTheHostRestarts()
     {
-        Boot();
+        NewGame();
         Game.saveData.gameBoolDatas[FlagKey] = true;
         Game.saveData.gameIntDatas["count of tries"] = 7;
         Scene.Press("ButtonClickForMenu");
@@ -98,6 +98,30 @@ public class SaveAndDeviceTests : GameTest
     [Fact]
     public void PushRegistrationKeepsTheEndpointAndAFailureStillBoots()
     {
+        // No responder: the failure is logged and the game still boots to the title. One attempt (the SDK
+        // reads this once; its default retries take half a minute).
+        Environment.SetEnvironmentVariable("AWS_RETRY_MODE", "standard");
+        Environment.SetEnvironmentVariable("AWS_MAX_ATTEMPTS", "1");
+        var stopped = new SnsLoopback();
+        stopped.Start();
+        stopped.Stop();
+        var log = new StringWriter();
+        TextWriter error = Console.Error;
+        Console.SetError(log);
+        try
+        {
+            Scene = GameScene.Build(DataFolder, stopped.ServiceUrl).Wake();
+            Assert.True(Game.topView.activeSelf);
+            Assert.True(Scene.Sns.RegisterTask.Wait(60000));
+        }
+        finally
+        {
+            Console.SetError(error);
+        }
+        Assert.Contains("registration failed", log.ToString());
+        Assert.Equal(string.Empty, Scene.Sns.EndpointArn);
+        Assert.Empty(Engine.Exceptions);
+
         using (var sns = new SnsLoopback())
         {
             sns.Start();
@@ -109,26 +133,6 @@ public class SaveAndDeviceTests : GameTest
             Assert.Equal(Scene.Sns.platformApplicationArn, request["PlatformApplicationArn"]);
             Assert.EndsWith("endpoint/GCM/escape/" + SnsLoopback.EndpointId(Scene.Sns.deviceToken), Scene.Sns.EndpointArn);
         }
-
-        // No responder: the failure is logged and the game still boots to the title.
-        var stopped = new SnsLoopback();
-        stopped.Start();
-        stopped.Stop();
-        var log = new StringWriter();
-        TextWriter error = Console.Error;
-        Console.SetError(log);
-        try
-        {
-            Scene = GameScene.Build(DataFolder, stopped.ServiceUrl).Wake();
-            Assert.True(Scene.Sns.RegisterTask.Wait(60000));
-        }
-        finally
-        {
-            Console.SetError(error);
-        }
-        Assert.Contains("registration failed", log.ToString());
-        Assert.Equal(string.Empty, Scene.Sns.EndpointArn);
-        Assert.True(Game.topView.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
