@@ -525,6 +525,17 @@ public class GameScene
                 lines.Add(pair.Item1 + ": " + pair.Item2.transform.Find(pair.Item3).GetComponent<Text>().text);
             }
         }
+        foreach (GameObject dialog in new[] { Hints.messageDialog1, Hints.messageDialog2 })
+        {
+            if (dialog.activeInHierarchy)
+            {
+                lines.Add("hint message: " + dialog.transform.Find("Container/MessageBlock/Message").GetComponent<Text>().text);
+            }
+        }
+        if (Hints.detailParentView.activeInHierarchy)
+        {
+            lines.Add("hint: " + Hints.detailParentView.transform.Find("Viewport/Content/Text").GetComponent<Text>().text);
+        }
         if (Rooms.CurrentRoomItem != null && !Game.topView.activeInHierarchy)
         {
             lines.Add("room: " + Rooms.CurrentRoomItem.roomId + " " + Game.RoomNameText.text);
