@@ -55,10 +55,6 @@ public class PuzzleTests1 : GameTest
                 }
                 if (room != parent)
                 {
-                    foreach (string spot in new[] { "Event1", "Event9" })
-                    {
-                        at.Find("EventArea/" + spot + "/Object").GetComponent<SpriteRenderer>().sprite = Sprite.CreateBlank("object000");
-                    }
                     Spots.Add(view, "Event2", "MainRoom", SpotAt(0), Spots.Event(EventType.MOVE_SUB_ROOM, room));
                 }
                 more?.Invoke(at);

@@ -431,10 +431,7 @@ public class PuzzleTests2 : GameTest
         Action<GameScene> rooms = s =>
         {
             Spots.Room("bg_game01_01", view => Spots.Add(view, "Event1", "MainRoom", At[0], Spots.Event(EventType.MOVE_MAIN_ROOM, "bg_game01_02")));
-            var room = Spots.Room("bg_game01_02", view => Spots.Add(view, "Event1", "MainRoom", At[1], Spots.Event(EventType.MOVE_SUB_ROOM, "bg_game01_02a")));
-            // The close-up's objects show their art (the placeholder's have none).
-            room.transform.Find("bg_game01_02a/EventArea/Event1/Object").GetComponent<SpriteRenderer>().sprite = Sprite.CreateBlank("object031");
-            room.transform.Find("bg_game01_02a/EventArea/Event9/Object").GetComponent<SpriteRenderer>().sprite = Sprite.CreateBlank("object062");
+            Spots.Room("bg_game01_02", view => Spots.Add(view, "Event1", "MainRoom", At[1], Spots.Event(EventType.MOVE_SUB_ROOM, "bg_game01_02a")));
         };
         NewGame(rooms);
         Clear();

@@ -18,12 +18,8 @@ public class TitleTests : GameTest
             Spots.Child(Spots.Add(view, "Event1", "MainRoom", new Vector3(1, -1, 0), Spots.Event(EventType.GET_ITEM, "item005")), "Object", "object005");
             Spots.Add(view, "Event2", "MainRoom", new Vector3(-1, -1, 0), Spots.Event(EventType.KEY_EVENT, "ke023"));
         });
-        var room = Spots.Room("bg_game01_02", view => Spots.Add(view, "Event2", "MainRoom", new Vector3(-1, 1, 0),
+        Spots.Room("bg_game01_02", view => Spots.Add(view, "Event2", "MainRoom", new Vector3(-1, 1, 0),
             Spots.Event(EventType.MOVE_SUB_ROOM, "bg_game01_02a")));
-        foreach (string spot in new[] { "Event1", "Event9" })
-        {
-            room.transform.Find("bg_game01_02a/EventArea/" + spot + "/Object").GetComponent<SpriteRenderer>().sprite = Sprite.CreateBlank("object031");
-        }
     }
 
     void Dismiss()
