@@ -134,6 +134,11 @@ public class GameScene
             Sns.deviceToken = "host-device-token";
         }
 
+        // The developer's screenshot tool: key C writes default.png into the data folder (the inspector's value).
+        var captureObject = new GameObject("TransparencyCaptureToFile");
+        captureObject.transform.SetParent(root, false);
+        Add<TransparencyCaptureToFile>(captureObject).outputFilePath = Application.persistentDataPath;
+
         var gestureObject = new GameObject("GameGestureManager");
         gestureObject.transform.SetParent(root, false);
         Add<GameGestureManager>(gestureObject);

@@ -4,9 +4,10 @@
 //     "slot N" for an inventory slot, "hint N" / "answer N" for a hint button, "OnButtonClick1" on an open puzzle)
 //   tap X Y       a tap on the screen (pixels, origin bottom left, 750 x 1334)
 //   drag X1 Y1 X2 Y2
-//   key NAME      a key pressed for one frame (Escape, C)
+//   key NAME      a key pressed for one frame (Escape; C captures the screen to <data folder>/default.png)
 //   wait S        S seconds of frames
-// After each line it prints what the screen shows. End of input, or Application.Quit, ends it.
+// After each line it prints what the device was asked to open or share, then what the screen shows. End of
+// input, or Application.Quit, ends it.
 using System;
 using System.Globalization;
 using System.IO;
@@ -39,6 +40,7 @@ public static class Program
             {
                 Console.WriteLine("error: " + (e.InnerException ?? e).Message);
             }
+            PrintDeviceRequests();
             Console.WriteLine(scene.Describe());
         }
         sns.Stop();
@@ -47,6 +49,23 @@ public static class Program
             Console.WriteLine("quit");
         }
         return 0;
+    }
+
+    static int opened;
+    static int shared;
+
+    // Each URL opened (the mail link, a store page, more apps, PR) and each share since the last line, one line each.
+    static void PrintDeviceRequests()
+    {
+        for (; opened < Application.OpenedUrls.Count; opened++)
+        {
+            Console.WriteLine("open: " + Application.OpenedUrls[opened]);
+        }
+        if (AndroidSocialGate.ShareCount > shared)
+        {
+            shared = AndroidSocialGate.ShareCount;
+            Console.WriteLine("share: " + AndroidSocialGate.LastCaption + " | " + AndroidSocialGate.LastMessage.Replace("\n", "\\n"));
+        }
     }
 
     static float F(string word)

@@ -142,16 +142,13 @@ public class SaveAndDeviceTests : GameTest
         Boot();
         Screen.width = 40;
         Screen.height = 70;
-        var capture = new GameObject("Capture").AddComponent<TransparencyCaptureToFile>();
-        capture.outputFilePath = DataFolder;
-        capture.outputFileName = "shot";
         Color clear = Camera.main.backgroundColor;
         Input.SetKey(KeyCode.C, true);
         Scene.Wait(0.1f);
         Input.SetKey(KeyCode.C, false);
 
         // Nothing is drawn over the clear colour, so every pixel comes out transparent.
-        using (var file = File.OpenRead(Path.Combine(DataFolder, "shot.png")))
+        using (var file = File.OpenRead(Path.Combine(DataFolder, "default.png")))
         {
             Png png = Png.Open(file);
             Assert.Equal(40, png.Width);

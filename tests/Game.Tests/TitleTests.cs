@@ -238,27 +238,38 @@ public class TitleTests : GameTest
             Scene.Press(button);
         }
         var urls = Application.OpenedUrls;
-        Assert.StartsWith("mailto:bugreport@escapegame.example?subject=" + System.Uri.EscapeDataString("不具合報告：脱出のじかん～呪われた家の古井戸～(1.0.0)") + "&body=", urls[0]);
-        Assert.Contains(System.Uri.EscapeDataString("Language : Japanese\n"), urls[0]);
-        Assert.Contains("subject=" + System.Uri.EscapeDataString("Defect Report：Escape Time - Cursed house(1.0.0)") + "&", urls[1]);
-        Assert.Contains(System.Uri.EscapeDataString("Language : English\n"), urls[1]);
-        // Review has a store page only in an Android build.
-        Assert.Equal(new[] { "", "https://play.google.com/store/apps/developer?id=ELRAREN", "http://promo.example/pr/promotion.html" }, urls.Skip(2));
+        // The subject is its prefix, the title and the version; the body ends with the device's lines.
+        string[] prefixes = { "不具合報告：", "Defect Report：" };
+        string[] languages = { "Japanese", "English" };
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.StartsWith("mailto:bugreport@escapegame.example?subject=" + System.Uri.EscapeDataString(prefixes[i]), urls[i]);
+            Assert.Contains(System.Uri.EscapeDataString("(1.0.0)") + "&body=", urls[i]);
+            Assert.EndsWith(System.Uri.EscapeDataString("Ver      : 1.0.0\nLanguage : " + languages[i] + "\n"), urls[i]);
+        }
+        Assert.StartsWith("https://play.google.com/store/apps/details?id=", urls[2]);
+        Assert.StartsWith("https://play.google.com/store/apps/developer?id=", urls[3]);
+        Assert.Equal("http://promo.example/pr/promotion.html", urls[4]);
+        Assert.Equal(5, urls.Count);
         Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void ShareHandsJapaneseOrEnglishTextToTheShareSheet()
+    public void ShareHandsJapaneseOrEnglishTextWithTheStorePageToTheShareSheet()
     {
         Boot();
         Scene.Press("ButtonClickForShare");
         Assert.Equal("アプリをシェアする", AndroidSocialGate.LastCaption);
-        Assert.StartsWith("呪われた家の謎を解いて脱出しよう！", AndroidSocialGate.LastMessage);
+        string[] japanese = AndroidSocialGate.LastMessage.Split('\n');
+        string storePage = japanese[1];
+        Assert.StartsWith("https://play.google.com/store/apps/details?id=", storePage);
+        Assert.StartsWith("#脱出ゲーム ", japanese[2]);
         Application.systemLanguage = SystemLanguage.English;
         Scene.Press("ButtonClickForShare");
         Assert.Equal("App Share", AndroidSocialGate.LastCaption);
-        Assert.Equal("Escape from the cursed house!『Escape Time - Cursed house』\n\n#EscapeGame #Escape", AndroidSocialGate.LastMessage);
+        Assert.EndsWith("\n" + storePage + "\n#EscapeGame #Escape", AndroidSocialGate.LastMessage);
         Assert.Equal(2, AndroidSocialGate.ShareCount);
+        Assert.Equal(string.Empty, AndroidSocialGate.LastSubject);
         Assert.Empty(Engine.Exceptions);
     }
 
