@@ -27,8 +27,10 @@ public class FlashController : MonoBehaviour
     // Restart as needed
     public void Restart()
     {
-        // Hides the sprites and clears both flags, so the next Update with the flag set starts a
-        // cycle from the beginning. Coroutines and tweens already running are not stopped here.
+        // Stops the running cycle, hides the sprites and clears both flags, so the next Update
+        // with the flag set starts a cycle from the beginning.
+        StopAllCoroutines();
+        iTween.Stop(gameObject);
         ResetAnimationAll();
         firstFlag = false;
         animationFlag = false;

@@ -669,7 +669,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         {
             string objectDescriptionMessage = string.Empty;
 
-            if (objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
+            if (objectItem != null && objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
             {
                 objectDescriptionMessage = objectItem.objectDescriptionJP;
             }
@@ -730,7 +730,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         {
             string objectDescriptionMessage = string.Empty;
 
-            if (objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
+            if (objectItem != null && objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
             {
                 objectDescriptionMessage = objectItem.objectDescriptionJP;
             }

@@ -234,9 +234,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         else
         {
             string messageText = string.Empty;
-            // objectItem is dereferenced without a null check on this path. When there is no
-            // match, its description popup is shown.
-            if (objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
+            // When there is no match, the object's description popup is shown, if it has one.
+            if (objectItem != null && objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
             {
                 messageText = objectItem.objectDescriptionJP;
             }
@@ -350,7 +349,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         else
         {
             string messageText = string.Empty;
-            if (objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
+            if (objectItem != null && objectItem.objectDescriptionJP != null && !objectItem.objectDescriptionJP.Equals(string.Empty))
             {
                 messageText = objectItem.objectDescriptionJP;
             }

@@ -348,8 +348,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                             }
                             else
                             {
-                                // DisplayObjectMessage currently always returns false, so the scan
-                                // goes on to later events even after a description is shown.
+                                // DisplayObjectMessage returns true once a description is shown, so
+                                // the scan stops there; with none shown it goes on to later events.
                                 isCallEvent = DisplayObjectMessage(rectTransform);
                             }
                             break;
@@ -556,8 +556,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 			return isCallEvent;
 		}
 
-            // Stays true unless a matching action is still animating; a true value means a new
-            // action gets recorded and started below.
+            // Stays true unless a matching action is found (still animating, or undone); a true
+            // value means a new action gets recorded and started below.
             bool kageOrHikari = true;
 
             if (actionItems != null && actionItems.Count > 0)
@@ -600,9 +600,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     }
                     else
                     {
-                        // The finished action is removed, but kageOrHikari stays true, so the same
-                        // tap goes straight on to record and start a new action below.
+                        // The finished action is removed and nothing new is started, so a second
+                        // tap puts the object back.
                         RemoveActionItemFromId(thisActionItem.actionCode);
+                        kageOrHikari = false;
                     }
                 }
             }
@@ -811,6 +812,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 CreatePopupItem(true, 0, messageText, false, false, null, null, null, null);
                 OpenPopupArea();
+                isCallEvent = true;
             }
         }
 

@@ -161,13 +161,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
 			// Copies the hint text from the loaded hint table onto each saved hint by hintId, so
 			// saved progress keeps showing the current text. Only the text fields are copied and
 			// the saved entry object stays in the list.
-			for (int i = 0; i < saveData.hintDatas.Count; i++) {
-				HintItem myHintItem = saveData.hintDatas[i];
+			for (int i = 0; i < HintItems.hintItems.Count; i++) {
+				HintItem tmpHintItem = HintItems.hintItems[i];
 
 				bool existFlag = false;
-				HintItem tmpHintItem = null;
-				for (int j = 0; j < HintItems.hintItems.Count; j++) {
-					tmpHintItem = HintItems.hintItems[j];
+				for (int j = 0; j < saveData.hintDatas.Count; j++) {
+					HintItem myHintItem = saveData.hintDatas[j];
 					if (myHintItem.hintId.Equals(tmpHintItem.hintId)) {
 						myHintItem.hintDescriptionJP = tmpHintItem.hintDescriptionJP;
 						myHintItem.hintAnswerDescriptionJP = tmpHintItem.hintAnswerDescriptionJP;
@@ -176,9 +175,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
 					}
 				}
 				if (!existFlag) {
-					// When no id matches, tmpHintItem holds the last table entry checked, or null
-					// if the table is empty, and that value is appended. Because the loop bound
-					// reads Count on every pass, each append makes the loop run longer.
+					// A table hint that the save does not hold yet is appended.
 					saveData.hintDatas.Add(tmpHintItem);
 				}
 			}

@@ -111,7 +111,7 @@ public static class Tools
     // 色のアルファを変える
     public static Color GetColorTransparent(Color color, float alpha)
     {
-        return new Color(color.r, color.g, color.b, 0);
+        return new Color(color.r, color.g, color.b, alpha);
     }
 
     //本当の大きさを取得する

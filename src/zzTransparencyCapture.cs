@@ -79,6 +79,7 @@ public class zzTransparencyCapture
     {
         // Alpha is taken from the red channel only.
         float lT = getAlpha(pColorWhenBlack.r, pColorWhenWhite.r);
+        if (lT == 0) return Color.clear;
         return new Color(pColorWhenBlack.r / lT, pColorWhenBlack.g / lT, pColorWhenBlack.b / lT, lT);
     }
     private static float getAlpha(float pColorWhenZero, float pColorWhenOne)

@@ -23,6 +23,12 @@ namespace SaveGameFree
             saveData = Saver.Load<SaveData>(fileName);
         }
 
+        void OnDestroy ()
+        {
+            Saver.OnSaved -= Saver_OnSaved;
+            Saver.OnLoaded -= Saver_OnLoaded;
+        }
+
         private void Saver_OnLoaded(object obj)
         {
             Debug.Log ("Loaded Successfully: " + obj.ToString ());

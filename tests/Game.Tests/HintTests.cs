@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GoogleMobileAds.Api;
 using NendUnityPlugin.AD.Video;
 using UnityEngine;
@@ -140,6 +141,8 @@ public class HintTests : GameTest
         // A save keeps its room only once the player has moved; else a restart starts a new game.
         Scene.Press("ButtonClickForRight");
         Scene.Wait(1f);
+        // A saved hint that the table no longer holds is kept on load, and no table hint comes twice.
+        Game.saveData.hintDatas.Add(new SaveGameFree.HintItem { hintId = "hint999" });
         UnlockWith(() => Maio.LoadForTest(), "hint");
         Assert.Equal(1, Maio.ShowCount);
         AssertUnlocked(false);
@@ -147,6 +150,7 @@ public class HintTests : GameTest
 
         // Restart on the same data folder: Continue, and the rebuilt list shows the hint unlocked.
         Boot();
+        Assert.Equal(new[] { HintItems.hintItems[0].hintId, "hint999" }, Game.saveData.hintDatas.Select(h => h.hintId));
         Scene.Press("ButtonClickForContinue");
         Scene.Wait(3.5f);
         Scene.Press("ButtonClickForHint");

@@ -351,6 +351,9 @@ public class KeyEventTests : GameTest
             ("ke010", "object043a", false, "土が盛られている"),
             ("ke019", "object055a", false, "灰が積もっている"),
             ("ke021", "object043", true, "土が盛られている"),
+            // Sprites that name no object: the digs show nothing.
+            ("ke010", "object999a", false, null),
+            ("ke011", "object999a", false, null),
         };
         Play(v =>
         {

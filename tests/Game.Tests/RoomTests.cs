@@ -274,7 +274,7 @@ public class RoomTests : GameTest
             var lines = Say("二行目");
             lines.eventMessageList.Insert(0, "三行目");
             Spots.Add(v, "Event1", "MainRoom", new Vector3(1, -1, 0), lines);
-            // The description does not end the scan: the next event on the spot runs too.
+            // The description ends the scan: the next event on the spot does not run on that tap.
             Spots.Child(Spots.Add(v, "Event2", "MainRoom", new Vector3(-1, -1, 0), Spots.Event(EventType.DISPLAY_MESSAGE), Say("続き")), "Object", "object012a");
         }));
         CloseAll();
@@ -285,9 +285,9 @@ public class RoomTests : GameTest
         At(1, -1);
         Assert.False(Game.MessageArea.activeSelf);
         At(-1, -1);
-        Assert.Equal("続き", Message.text);
-        At(0, 0);
         Assert.Equal(ObjectItems.GetObjectItemFromId("object012").objectDescriptionJP, Message.text);
+        At(0, 0);
+        Assert.False(Game.MessageArea.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -401,6 +401,9 @@ public class RoomTests : GameTest
         Assert.Equal(new Vector3(0.5f, 1, 0), Home("Event1/Object").position);
         Assert.Equal(new Vector3(0.5f, 1, 0), Home("Event1/TouchPoint").position);
         Assert.Equal(new Vector3(2, 0.5f, 0), Home("Event2/Object").position);
+        // A second tap on a moved object puts it back.
+        At(-1.5f, 0);
+        Assert.Equal(new Vector3(2, 1, 0), Home("Event1/Object").position);
         At(0, -3);
         CloseAll();
         Assert.Equal(new Vector3(2, 1, 0), Home("Event1/Object").position);

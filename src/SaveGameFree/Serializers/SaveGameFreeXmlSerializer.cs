@@ -11,7 +11,7 @@ namespace SaveGameFree.Serializers {
 				// Uses the runtime type, while Deserialize uses T; a saved subclass does not read
 				// back as its base.
 				XmlSerializer serializer = new XmlSerializer (obj.GetType ());
-				FileStream fileStream = File.Create (filePath);
+				using FileStream fileStream = File.Create (filePath);
 				serializer.Serialize (fileStream, obj);
 				fileStream.Close ();
 			} catch (System.Exception e) {
@@ -23,12 +23,12 @@ namespace SaveGameFree.Serializers {
 			T data = default (T);
 			try {
 				XmlSerializer deserializer = new XmlSerializer (typeof (T));
-				FileStream fileStream = File.OpenRead (filePath);
+				using FileStream fileStream = File.OpenRead (filePath);
 				XmlReaderSettings settings = new XmlReaderSettings ();
 				// A DOCTYPE makes reading throw; it is logged and default returned.
 				settings.DtdProcessing = DtdProcessing.Prohibit;
 				settings.XmlResolver = null;
-				XmlReader reader = XmlReader.Create (fileStream, settings);
+				using XmlReader reader = XmlReader.Create (fileStream, settings);
 				data = (T)deserializer.Deserialize (reader);
 				reader.Close ();
 				fileStream.Close ();
