@@ -42,7 +42,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // おもちゃの車を取り付けた！
                 message = ("おもちゃの車を取り付けた！");
 
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
 
                 // The flag is written after the popup is opened, so a popup failure would leave
@@ -91,7 +91,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // ガラス扉のカギを開けた
                 message = ("ガラス扉のカギを開けた");
 
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
             }
         }
@@ -127,7 +127,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         // 「赤色の下敷き」を貼りつけた
                         message = ("「赤色の下敷き」を貼りつけた");
 
-                        CreatePopupItem(true, 0, message);
+                        CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                         OpenPopupArea();
 
                         saveData.gameBoolDatas.AddOrReplace("ke005A", true);
@@ -148,7 +148,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         // 「緑色の下敷き」を貼りつけた
                         message = ("「緑色の下敷き」を貼りつけた");
 
-                        CreatePopupItem(true, 0, message);
+                        CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                         OpenPopupArea();
 
                         saveData.gameBoolDatas.AddOrReplace("ke005B", true);
@@ -210,7 +210,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         // 「赤色の下敷き」を貼りつけた
                         message = ("「赤色の下敷き」を貼りつけた");
 
-                        CreatePopupItem(true, 0, message);
+                        CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                         OpenPopupArea();
 
                         saveData.gameBoolDatas.AddOrReplace("ke006A", true);
@@ -230,7 +230,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         // 「緑色の下敷き」を貼りつけた
                         message = ("「緑色の下敷き」を貼りつけた");
 
-                        CreatePopupItem(true, 0, message);
+                        CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                         OpenPopupArea();
 
                         saveData.gameBoolDatas.AddOrReplace("ke006B", true);
@@ -293,7 +293,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // 電球を取り付けた！
                 message = ("電球を取り付けた！");
 
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
 
                 saveData.gameBoolDatas.AddOrReplace("ke007", true);
@@ -335,7 +335,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // 収納のカギを開けた
                 message = ("収納のカギを開けた");
 
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
             }
         }
@@ -368,7 +368,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // 釘を抜いた！
                 message = ("釘を抜いた！");
 
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
 
                 // The nail object is deactivated at once. The saved key below makes that removal
@@ -413,7 +413,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // at this point.
                 if (objectDescriptionMessage != null && !objectDescriptionMessage.Equals(string.Empty))
                 {
-                    CreatePopupItem(true, 0, objectDescriptionMessage);
+                    CreatePopupItem(true, PopupType.POPUP_MESSAGE, objectDescriptionMessage);
                     OpenPopupArea();
                 }
             }
@@ -444,7 +444,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // 釘を抜いた！
                 message = ("釘を抜いた！");
 
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
 
                 objectTransform.gameObject.SetActive(false);
@@ -478,7 +478,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 if (objectDescriptionMessage != null && !objectDescriptionMessage.Equals(string.Empty))
                 {
-                    CreatePopupItem(true, 0, objectDescriptionMessage);
+                    CreatePopupItem(true, PopupType.POPUP_MESSAGE, objectDescriptionMessage);
                     OpenPopupArea();
                 }
             }
@@ -509,7 +509,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // 釘を抜いた！
                 message = ("釘を抜いた！");
 
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
 
                 objectTransform.gameObject.SetActive(false);
@@ -543,7 +543,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 if (objectDescriptionMessage != null && !objectDescriptionMessage.Equals(string.Empty))
                 {
-                    CreatePopupItem(true, 0, objectDescriptionMessage);
+                    CreatePopupItem(true, PopupType.POPUP_MESSAGE, objectDescriptionMessage);
                     OpenPopupArea();
                 }
             }
@@ -574,7 +574,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // 釘を抜いた！
                 message = ("釘を抜いた！");
 
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
 
                 objectTransform.gameObject.SetActive(false);
@@ -608,7 +608,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 if (objectDescriptionMessage != null && !objectDescriptionMessage.Equals(string.Empty))
                 {
-                    CreatePopupItem(true, 0, objectDescriptionMessage);
+                    CreatePopupItem(true, PopupType.POPUP_MESSAGE, objectDescriptionMessage);
                     OpenPopupArea();
                 }
             }
@@ -643,7 +643,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             // 土を掘り起こした！
             message = ("土を掘り起こした！");
 
-            CreatePopupItem(true, 0, message);
+            CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
             OpenPopupArea();
 
             saveData.gameBoolDatas.AddOrReplace("ke010", true);
@@ -676,7 +676,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (objectDescriptionMessage != null && !objectDescriptionMessage.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, objectDescriptionMessage);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, objectDescriptionMessage);
                 OpenPopupArea();
             }
         }
@@ -708,7 +708,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             // さらに土を掘り起こした！
             message = ("さらに土を掘り起こした！");
 
-            CreatePopupItem(true, 0, message);
+            CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
             OpenPopupArea();
 
             saveData.gameBoolDatas.AddOrReplace("ke011", true);
@@ -737,7 +737,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (objectDescriptionMessage != null && !objectDescriptionMessage.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, objectDescriptionMessage);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, objectDescriptionMessage);
                 OpenPopupArea();
             }
         }
@@ -771,7 +771,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // ろうそくを立てた
                 message = ("ろうそくを立てた");
 
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
 
                 saveData.gameBoolDatas.AddOrReplace("ke012", true);
@@ -813,7 +813,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // ろうそくを立てた
                 message = ("ろうそくを立てた");
 
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
 
                 saveData.gameBoolDatas.AddOrReplace("ke013", true);
@@ -855,7 +855,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 {
                     message = ("庭の方から音がした");
 
-                    CreatePopupItem(true, 0, message);
+                    CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                     OpenPopupArea();
                 }
 
@@ -864,7 +864,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 // Both popups are created before the area opens the second time, so the lighting
                 // message follows the garden notice.
-                CreatePopupItem(true, 0, message);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message);
                 OpenPopupArea();
 
                 saveData.gameBoolDatas.AddOrReplace("ke014", true);

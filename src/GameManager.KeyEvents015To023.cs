@@ -31,12 +31,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 if (saveData.gameBoolDatas.TryGetValueEx("ke014", false))
                 {
                     messageText = "庭の方から音がした";
-                    CreatePopupItem(true, 0, messageText);
+                    CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
                     OpenPopupArea();
                 }
 
                 messageText = "ろうそくに火を点けた";
-                CreatePopupItem(true, 0, messageText);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
                 OpenPopupArea();
 
                 saveData.gameBoolDatas.AddOrReplace("ke015", true);
@@ -86,7 +86,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 string messageText = string.Empty;
 
                 messageText = "香炉（こうろ）に線香を立てた";
-                CreatePopupItem(true, 0, messageText);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
                 OpenPopupArea();
 
                 saveData.gameBoolDatas.AddOrReplace("ke016", true);
@@ -128,7 +128,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 string messageText = string.Empty;
 
                 messageText = "社の扉のカギを開けた";
-                CreatePopupItem(true, 0, messageText);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
                 OpenPopupArea();
 
                 // After the flag is set above, ke017 is always true here, so only ke020 decides.
@@ -170,7 +170,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 string messageText = string.Empty;
 
                 messageText = "人形にお札を貼った";
-                CreatePopupItem(true, 0, messageText);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
                 OpenPopupArea();
 
                 saveData.gameBoolDatas.AddOrReplace("ke018", true);
@@ -208,7 +208,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 string messageText = string.Empty;
 
                 messageText = "灰を掘り起こした！";
-                CreatePopupItem(true, 0, messageText);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
                 OpenPopupArea();
 
                 saveData.gameBoolDatas.AddOrReplace("ke019", true);
@@ -241,7 +241,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
             if (messageText != null && !messageText.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, messageText);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
                 OpenPopupArea();
             }
         }
@@ -272,7 +272,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 string messageText = string.Empty;
 
                 messageText = "井戸の蓋のカギを開けた";
-                CreatePopupItem(true, 0, messageText);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
                 OpenPopupArea();
 
                 if (saveData.gameBoolDatas.TryGetValueEx("ke017", false) && saveData.gameBoolDatas.TryGetValueEx("ke020", false))
@@ -317,7 +317,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 string messageText = string.Empty;
                 messageText = "井戸の蓋を開けた！";
-                CreatePopupItem(true, 0, messageText);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
                 OpenPopupArea();
 
                 saveData.gameBoolDatas.AddOrReplace("ke021", true);
@@ -355,7 +355,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
             if (messageText != null && !messageText.Equals(string.Empty))
             {
-                CreatePopupItem(true, 0, messageText);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
                 OpenPopupArea();
             }
         }
@@ -606,7 +606,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
         // stay silent.
         if (!available && !messageText.Equals(string.Empty))
         {
-            CreatePopupItem(true, 0, messageText);
+            CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText);
             OpenPopupArea();
         }
 

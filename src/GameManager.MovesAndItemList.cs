@@ -63,7 +63,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 // dialog message
                 if (unlockGimmickMessage != null && !unlockGimmickMessage.Equals(string.Empty))
                 {
-                    CreatePopupItem(true, 0, unlockGimmickMessage, false, false, null, null, null, null);
+                    CreatePopupItem(true, PopupType.POPUP_MESSAGE, unlockGimmickMessage, false, false, null, null, null, null);
                     OpenPopupArea();
                 }
 
@@ -455,7 +455,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             messageList.Add("何か使える物はないだろうか");
             messageList.Add("使い込まれた丸テーブルやテレビが置かれている");
 
-            CreateAndOpenMessages(0, messageList);
+            CreateAndOpenMessages(PopupType.POPUP_MESSAGE, messageList);
 
             // save data refresh
             saveData.gameBoolDatas.AddOrReplace<string, bool>("keM02", true);
@@ -466,7 +466,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             messageList.Add("雨戸は閉まっているが、雨の音は聞こえない");
             messageList.Add("壁にペナントが貼られている");
 
-            CreateAndOpenMessages(0, messageList);
+            CreateAndOpenMessages(PopupType.POPUP_MESSAGE, messageList);
 
             // save data refresh
             saveData.gameBoolDatas.AddOrReplace<string, bool>("keM03", true);
@@ -477,7 +477,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             messageList.Add("タンスの上にはマトリョーシカが不気味に並んでいる");
             messageList.Add("仏壇、洋服ダンス、電話台が置かれている");
 
-            CreateAndOpenMessages(0, messageList);
+            CreateAndOpenMessages(PopupType.POPUP_MESSAGE, messageList);
 
             // save data refresh
             saveData.gameBoolDatas.AddOrReplace<string, bool>("keM04", true);
@@ -488,7 +488,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             messageList.Add("庭には木が植えられており、石の灯篭（とうろう）も見える");
             messageList.Add("やはり雨は降っていない");
 
-            CreateAndOpenMessages(0, messageList);
+            CreateAndOpenMessages(PopupType.POPUP_MESSAGE, messageList);
 
             // save data refresh
             saveData.gameBoolDatas.AddOrReplace<string, bool>("keM05", true);
@@ -499,7 +499,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             messageList.Add("奥にあるのはお社（やしろ）だろうか");
             messageList.Add("近年では珍しい井戸がある");
 
-            CreateAndOpenMessages(0, messageList);
+            CreateAndOpenMessages(PopupType.POPUP_MESSAGE, messageList);
 
             // save data refresh
             saveData.gameBoolDatas.AddOrReplace<string, bool>("keM06", true);

@@ -229,7 +229,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
                     }
                 }
             }
-            CreatePopupItem(true, 1, tmpMessage, getEvent, synthFlag, item, null, null, null);
+            CreatePopupItem(true, PopupType.POPUP1, tmpMessage, getEvent, synthFlag, item, null, null, null);
         }
     }
     
@@ -280,7 +280,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
             }
 
             switch (type) {
-                case 0:
+                case PopupType.POPUP_MESSAGE:
                 if(message != null && !message.Equals(string.Empty)) {
                     tmpPopupItem.popupCustomTextList.Add(message);
                 } else {
@@ -288,7 +288,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
                 }
                 break;
                     
-                case 1:
+                case PopupType.POPUP1:
                 if(keyItem != null) {
                     if(tmpPopupItem.popupKeyItem == null) {
                         tmpPopupItem.popupKeyItem = new KeyItem();
@@ -334,7 +334,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
                 tmpPopupItem.popupGimmickItem = gimmickItem;
                 break;
                     
-                case 4:
+                case PopupType.POPUP_ACTION:
                 if(message != null && !message.Equals(string.Empty)) {
                     tmpPopupItem.popupCustomTextList.Add(message);
                 } else {
@@ -381,7 +381,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
         RectTransform image1 = MessageArea.transform.Find("Image1") as RectTransform;
         RectTransform image2 = MessageArea.transform.Find("Image2") as RectTransform;
         
-        if(type == 4) {
+        if(type == PopupType.POPUP_ACTION) {
             image1.gameObject.SetActive(true);
             image2.gameObject.SetActive(false);
         } else {
@@ -433,10 +433,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
 
                 switch (tmpPopupItem.popupType) {
                     // 汎用メッセージ
-                case 0:
+                case PopupType.POPUP_MESSAGE:
                     break;
                     // アイテムポップアップ
-                case 1:
+                case PopupType.POPUP1:
                     RectTransform itemBackImg01 = popupDialog1.transform.Find ("Container/Background/Frame01") as RectTransform;
                     RectTransform itemBackImg02 = popupDialog1.transform.Find ("Container/Background/Frame02") as RectTransform;
 

@@ -810,7 +810,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             // Nothing is shown when no entry or no description is found.
             if (messageText != null && !messageText.Equals(String.Empty))
             {
-                CreatePopupItem(true, 0, messageText, false, false, null, null, null, null);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, messageText, false, false, null, null, null, null);
                 OpenPopupArea();
                 isCallEvent = true;
             }

@@ -120,7 +120,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
     bool RemoveMessageOnlyItemInForegroundPopup(bool checkOnly)
     {
 
-        if (popupItems.Count > 0 && popupItems[popupItems.Count - 1].popupType == 0)
+        if (popupItems.Count > 0 && popupItems[popupItems.Count - 1].popupType == PopupType.POPUP_MESSAGE)
         {
             if (!checkOnly)
             {
@@ -835,7 +835,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                         notifyItems.Add("……タイムスリップでもしたのだろうか");
                         notifyItems.Add("知らない場所に迷い込んでしまったようだ");
                         notifyItems.Add("ここはどこだ");
-                        CreateAndOpenMessages(0, notifyItems);
+                        CreateAndOpenMessages(PopupType.POPUP_MESSAGE, notifyItems);
 
                         DictionaryExtensions.AddOrReplace(saveData.gameBoolDatas, "keM01", true);
                     }
@@ -1029,7 +1029,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                 string message = string.Empty;
                 message = "引き出しのカギを開けた";
 
-                CreatePopupItem(true, 0, message, false, false, null, null, null, null);
+                CreatePopupItem(true, PopupType.POPUP_MESSAGE, message, false, false, null, null, null, null);
                 OpenPopupArea();
             }
         }

@@ -62,7 +62,7 @@ public class GimmickController001 : MonoBehaviour {
 
       allTimeElapsed += Time.deltaTime;
       if ( allTimeElapsed >= allTimeOut ) {
-        allTimeElapsed = 0.0f;
+        allTimeElapsed = defaultAllTimeElapsed;
         gimmickController001Manager.blinkFlag = false;
       }
     } else {

@@ -47,12 +47,12 @@ public class GimmickController005 : MonoBehaviour
     private bool blinkFlag = false;
     private const float defaultAllTimeOut = 0.5f;
     private const float defaultAllTimeElapsed = 0f;
-    private float allTimeOut = 0.5f;
-    private float allTimeElapsed = 0f;
+    private float allTimeOut = defaultAllTimeOut;
+    private float allTimeElapsed = defaultAllTimeElapsed;
     private const float defaultTimeOut = 0.07f;
     private const float defaultTimeElapsed = 0f;
-    private float timeOut = 0.07f;
-    private float timeElapsed = 0f;
+    private float timeOut = defaultTimeOut;
+    private float timeElapsed = defaultTimeElapsed;
     /** ボタンイメージ */
     public Image flinkImage;
     /** ボタンリスト */
@@ -139,12 +139,12 @@ public class GimmickController005 : MonoBehaviour
             if (timeElapsed >= timeOut)
             {
                 flinkImage.enabled = (!flinkImage.enabled);
-                timeElapsed = 0f;
+                timeElapsed = defaultTimeElapsed;
             }
             allTimeElapsed += Time.deltaTime;
             if (allTimeElapsed >= allTimeOut)
             {
-                allTimeElapsed = 0f;
+                allTimeElapsed = defaultAllTimeElapsed;
                 blinkFlag = false;
             }
         }

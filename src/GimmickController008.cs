@@ -14,12 +14,12 @@ public class GimmickController008 : MonoBehaviour
     public Image buttonImage;
     private const float defaultAllTimeOut = 0.5f;
     private const float defaultAllTimeElapsed = 0f;
-    private float allTimeOut = 0.5f;
-    private float allTimeElapsed = 0f;
+    private float allTimeOut = defaultAllTimeOut;
+    private float allTimeElapsed = defaultAllTimeElapsed;
     private const float defaultTimeOut = 0.07f;
     private const float defaultTimeElapsed = 0f;
-    private float timeOut = 0.07f;
-    private float timeElapsed = 0f;
+    private float timeOut = defaultTimeOut;
+    private float timeElapsed = defaultTimeElapsed;
 
     void Awake()
     {
@@ -47,12 +47,12 @@ public class GimmickController008 : MonoBehaviour
             if (timeElapsed >= timeOut)
             {
                 buttonImage.enabled = (!buttonImage.enabled);
-                timeElapsed = 0f;
+                timeElapsed = defaultTimeElapsed;
             }
             allTimeElapsed += Time.deltaTime;
             if (allTimeElapsed >= allTimeOut)
             {
-                allTimeElapsed = 0f;
+                allTimeElapsed = defaultAllTimeElapsed;
                 for(int i = 0; i < gimmickController008Manager.buttonList.Count; i++)
                 {
                     Image buttonCheckImage = gimmickController008Manager.buttonList[i].GetComponent<Image>();

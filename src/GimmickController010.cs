@@ -19,7 +19,7 @@ public class GimmickController010 : MonoBehaviour {
     private const float defaultAllTimeElapsed = 0;
 
     //制御する時間
-    private float allTimeOut = 0.5f;
+    private float allTimeOut = defaultAllTimeOut;
 
     //既に開始された時間
     private float allTimeElapsed;
@@ -31,7 +31,7 @@ public class GimmickController010 : MonoBehaviour {
     private const float defaultTimeElapsed = 0;
 
     //制御する時間
-    private float timeOut = 0.07f;
+    private float timeOut = defaultTimeOut;
 
     //既に開始された時間
     private float timeElapsed;
