@@ -39,12 +39,10 @@ public class FlashController : MonoBehaviour
     // All reset animation
     void ResetAnimationAll()
     {
-        GameObject image;
         for (int i = 0; i < imageList.Count; i++)
         {
-            image = imageList[i];
             // Keeps the white tint and sets alpha to 0, so every sprite starts hidden.
-            image.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+            imageList[i].GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
         }
     }
 

@@ -238,10 +238,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
 	/// </summary>
 	public void SaveProcessAtFirst() {
 		if (saveData != null) {
-			string serizlizedGameBoolDatas = saveData.gameBoolDatas.SaveDict<string, bool>();
-			saveData.serizlizedGameBoolDatas = serizlizedGameBoolDatas;
-			string serizlizedGameIntDatas = saveData.gameIntDatas.SaveDict<string, int>();
-			saveData.serizlizedGameIntDatas = serizlizedGameIntDatas;
+			saveData.serizlizedGameBoolDatas = saveData.gameBoolDatas.SaveDict<string, bool>();
+			saveData.serizlizedGameIntDatas = saveData.gameIntDatas.SaveDict<string, int>();
 			SaveGameFree.Saver.Save(saveData, "SAVE_V1.0.0");
 		}
 	}
@@ -253,10 +251,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
 	public void SaveProcess(bool allInitProcess) {
 		if (saveData != null) {
 			if (!allInitProcess) {
-				string serizlizedGameBoolDatas = saveData.gameBoolDatas.SaveDict<string, bool>();
-				saveData.serizlizedGameBoolDatas = serizlizedGameBoolDatas;
-				string serizlizedGameIntDatas = saveData.gameIntDatas.SaveDict<string, int>();
-				saveData.serizlizedGameIntDatas = serizlizedGameIntDatas;
+				saveData.serizlizedGameBoolDatas = saveData.gameBoolDatas.SaveDict<string, bool>();
+				saveData.serizlizedGameIntDatas = saveData.gameIntDatas.SaveDict<string, int>();
 				if (!saveData.saved) {
 					saveData.saved = true;
 				}
@@ -546,7 +542,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
 	private void AnimationForGetNewItemInItemList(int index) {
 		Transform imgIcon = headerScrollContent.GetChild(index).Find("Image");
 		Image img = imgIcon.GetComponent<Image>();
-		GridLayoutGroup glg = ((Component)headerScrollContent.transform).GetComponent<GridLayoutGroup>();
+		GridLayoutGroup glg = headerScrollContent.transform.GetComponent<GridLayoutGroup>();
 		float cellSizeX = glg.cellSize.x;
 		float spaceX = glg.spacing.x;
 		// Works out the first fully visible slot from the scroll offset, with 5 slots visible at
@@ -616,7 +612,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
 					if (modifiedItem.keyId.Equals(receivedRequiredItemId)) {
 
 
-						string disassembleCurrentItemKeyId = currentItemInPopup.keyId;
 						string disassembleCurrentItemName = string.Empty;
 						disassembleCurrentItemName = currentItemInPopup.keyNameJP + "からアイテムを取り出した";
 
@@ -635,7 +630,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
 					}
 				} else {
 
-					string disassembleCurrentItemKeyId = currentItemInPopup.keyId;
 					string disassembleCurrentItemName = string.Empty;
 					disassembleCurrentItemName = currentItemInPopup.keyNameJP + "からアイテムを取り出した";
 
@@ -663,10 +657,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
 			// Only items that list material parts can be taken apart. One count of the item is
 			// consumed, then each part is added.
 			if (currentItemInPopup != null && currentItemInPopup.keyMaterialItemIdList != null && currentItemInPopup.keyMaterialItemIdList.Count > 0) {
-				SaveGameFree.KeyItem wkCurrentItemInPopup = new SaveGameFree.KeyItem();
+				SaveGameFree.KeyItem wkCurrentItemInPopup = currentItemInPopup;
 				// This keeps a reference to the popup item, because the removal and refreshes
 				// below may change currentItemInPopup.
-				wkCurrentItemInPopup = currentItemInPopup;
 				bool receivedItemIdChecked = false;
 				KeyItem currentItem = saveData.itemDatas[selectedItemIndex];
 				if (receivedItemId == null || receivedItemId.Equals(string.Empty)) {

@@ -138,7 +138,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
     /// </summary>
     public void OnGestureDown(GestureInfo info)
     {
-        Vector3 v = new Vector3(info.ScreenPosition.x, info.ScreenPosition.y, info.ScreenPosition.z);
+        Vector3 v = info.ScreenPosition;
         // ScreenToWorldPoint needs a depth; z = 10 places the point on the camera's plane of
         // interest so the 2D overlap test hits colliders there.
         v.z = 10f;
@@ -190,7 +190,6 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
             bool hitFlag = false;
             for (int i = 0; i < hitCount; i++)
             {
-                Collider2D item = hit2DArray[i];
                 hitFlag = true;
             }
             if (hitFlag)
@@ -288,8 +287,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                 if(t != null)
                 {
                     currentTouchEvent = t;
-                    bool bret = CheckAndGoTouchEvent(item.GetComponentInParent<RectTransform>());
-                    if (!bret)
+                    if (!CheckAndGoTouchEvent(item.GetComponentInParent<RectTransform>()))
                     {
                         break;
                     }
@@ -354,18 +352,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
 
         if (diffPos <= 0)
         {
-            ((Image)arrowLeft.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 0f);
-            ((Image)arrowRight.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 1f);
+            arrowLeft.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
+            arrowRight.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
         }
         else if (diffPos >= 15)
         {
-            ((Image)arrowLeft.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 1f);
-            ((Image)arrowRight.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 0f);
+            arrowLeft.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+            arrowRight.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
         }
         else
         {
-            ((Image)arrowLeft.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 1f);
-            ((Image)arrowRight.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 1f);
+            arrowLeft.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+            arrowRight.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
         }
     }
 
@@ -379,18 +377,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
 
         if (diffPos <= 0)
         {
-            ((Image)arrowLeft.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 0f);
-            ((Image)arrowRight.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 1f);
+            arrowLeft.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
+            arrowRight.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
         }
         else if (diffPos >= 15)
         {
-            ((Image)arrowLeft.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 1f);
-            ((Image)arrowRight.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 0f);
+            arrowLeft.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+            arrowRight.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
         }
         else
         {
-            ((Image)arrowLeft.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 1f);
-            ((Image)arrowRight.transform.GetComponent<Image>()).color = new Color(1f, 1f, 1f, 1f);
+            arrowLeft.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+            arrowRight.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
         }
     }
 
@@ -943,10 +941,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
         {
             RestrictTouch();
             DictionaryExtensions.AddOrReplace(saveData.gameBoolDatas, "ke001", true);
-            EventItem tmpItem = new EventItem();
+            EventItem tmpItem = thisEventItem;
             // tmpItem refers to the same object as thisEventItem, so each step mutates the
             // caller's event item. Its final suffix is "a".
-            tmpItem = thisEventItem;
 
             StartCoroutine(DelayMethod(1.5f, () =>
             {

@@ -151,7 +151,7 @@ public class GimmickController002 : MonoBehaviour {
     PointerEventData pointerEventData = eventData as PointerEventData;
     // The screen point is converted with the main camera and hit-tested only against the
     // "GimmickPopup" layer. The block is matched by name, so block names must be unique.
-    Vector2 pointerPosition = (Vector2)Camera.main.ScreenToWorldPoint(pointerEventData.position);
+    Vector2 pointerPosition = Camera.main.ScreenToWorldPoint(pointerEventData.position);
 
     int layerMask = 1 << LayerMask.NameToLayer("GimmickPopup");
 
@@ -204,8 +204,6 @@ public class GimmickController002 : MonoBehaviour {
     }
 
     for (int number = 0; number < buttonList.Count; number++ ) {
-      GameObject targetObject = buttonList[number];
-
       if ( inputList[number] != 0 ) {
         moveAnimationList[number] = true;
         // Saved offsets are replayed as an animation from the start positions, with count ×

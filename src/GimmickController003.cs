@@ -17,7 +17,7 @@ public class GimmickController003 : MonoBehaviour {
 
     // The current step is read from the displayed colour. An unknown colour counts as index 0, so
     // the next tap gives grey.
-    int beforeColorNumber = gimmickController003Manager.GetSelectListIndexFromColor(buttonImage.GetComponent<Image>().color);
+    int beforeColorNumber = gimmickController003Manager.GetSelectListIndexFromColor(buttonImage.color);
 
     if ( beforeColorNumber >= gimmickController003Manager.selectList.Length - 1 ) {
       beforeColorNumber = 0;

@@ -25,7 +25,7 @@ public class GimmickController011 : MonoBehaviour {
         if (gimmickController011Manager.GetClearStatus()) { return; }
 
         //現在表示されているスプライトのインデックス取得
-        int nextListIndex = gimmickController011Manager.GetSelectListIndexFromString(buttonImage.GetComponent<Image>().sprite.name);
+        int nextListIndex = gimmickController011Manager.GetSelectListIndexFromString(buttonImage.sprite.name);
         // Past the last entry wraps to 0, so with ten entries index 9 goes to 0.
         if (nextListIndex >= gimmickController011Manager.selectList1.Length - 1)
         {
@@ -83,7 +83,7 @@ public class GimmickController011 : MonoBehaviour {
         if (gimmickController011Manager.GetClearStatus()) { return; }
 
         //現在表示されているスプライトのインデックス取得
-        int nextListIndex = gimmickController011Manager.GetSelectListIndexFromString(buttonImage.GetComponent<Image>().sprite.name);
+        int nextListIndex = gimmickController011Manager.GetSelectListIndexFromString(buttonImage.sprite.name);
         if (nextListIndex >= gimmickController011Manager.selectList2.Length - 1)
         {
             nextListIndex = 0;
@@ -138,7 +138,7 @@ public class GimmickController011 : MonoBehaviour {
         if (gimmickController011Manager.GetClearStatus()) { return; }
 
         //現在表示されているスプライトのインデックス取得
-        int nextListIndex = gimmickController011Manager.GetSelectListIndexFromString(buttonImage.GetComponent<Image>().sprite.name);
+        int nextListIndex = gimmickController011Manager.GetSelectListIndexFromString(buttonImage.sprite.name);
         if (nextListIndex >= gimmickController011Manager.selectList3.Length - 1)
         {
             nextListIndex = 0;
@@ -193,7 +193,7 @@ public class GimmickController011 : MonoBehaviour {
         if (gimmickController011Manager.GetClearStatus()) { return; }
 
         //current listのindex取得
-        int nextListIndex = gimmickController011Manager.GetSelectListIndexFromString(buttonImage.GetComponent<Image>().sprite.name);
+        int nextListIndex = gimmickController011Manager.GetSelectListIndexFromString(buttonImage.sprite.name);
         if (nextListIndex >= gimmickController011Manager.selectList4.Length - 1)
         {
             nextListIndex = 0;

@@ -158,10 +158,7 @@ public class SelectHintController : MonoBehaviour {
 	public void HandleRewardBasedVideoRewarded(
 		object sender, Reward args)
 	{
-		string type = args.Type;
-		double amount = args.Amount;
-		// type and amount are read but never used; the reward is always one unlock of the selected
-		// item.
+		// The reward is always one unlock of the selected item.
 		UnlockHint();
 	}
 

@@ -132,8 +132,6 @@ namespace GoogleMobileAds.Api
         private static RewardBasedVideoAd instance;
 
         private bool loaded;
-        private string rewardType = "reward";
-        private double rewardAmount = 1;
 
         private RewardBasedVideoAd()
         {
@@ -179,16 +177,14 @@ namespace GoogleMobileAds.Api
             }
             loaded = false;
             ShowCount++;
-            OnAdRewarded?.Invoke(this, new Reward { Type = rewardType, Amount = rewardAmount });
+            OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>Test-only: a video is now loaded; Show will grant this reward.</summary>
-        public void LoadForTest(string type = "reward", double amount = 1)
+        /// <summary>Test-only: a video is now loaded; Show will grant the reward.</summary>
+        public void LoadForTest()
         {
             loaded = true;
-            rewardType = type;
-            rewardAmount = amount;
         }
 
         /// <summary>Test-only: the network answers the last request with a failure.</summary>
