@@ -14,13 +14,13 @@ public class ArrowBlinker : MonoBehaviour
     bool blinking;
     float blinkTime;
 
-    public void startBlick()
+    public void startBlink()
     {
         blinking = true;
         blinkTime = 0f;
     }
 
-    public void stopBlick()
+    public void stopBlink()
     {
         blinking = false;
         SetAlphaIfShown(1f);

@@ -25,14 +25,14 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 EventItem eventItem = currentTouchEvent.eventItemList[currentTouchEventIndex];
 
-                bool subTagFlag = false;
+                bool isEventIdSwapped = false;
                 // The event id is swapped for "gimmick009" so the saved flag and the gimmick
                 // lookup both use the gimmick id. Because eventItem is the list entry itself, the
                 // swap stays on it until line 94 puts the original id back.
                 if (eventItem.eventId.Equals("bg_game02_01"))
                 {
                     eventItem.eventId = "gimmick009";
-                    subTagFlag = true;
+                    isEventIdSwapped = true;
                 }
 
                 // save data refresh
@@ -97,7 +97,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 if (eventItem.eventId.Equals("gimmick009"))  // 箪笥2
                 {
-                    if (subTagFlag)
+                    if (isEventIdSwapped)
                     {
                         // This puts back the "bg_game02_01" id swapped out at line 29. subTagFlag
                         // is only set when the id became "gimmick009", so this branch always runs
@@ -237,22 +237,22 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             if (CheckAvailableToMove(RoomManager.Instance.CurrentRoomItem.roomId, eventId))
             {
-                GameObject gameObject;
+                GameObject targetRoom;
 
                 // A new room object is built only when the target differs from the room already
                 // shown. Moving to the same room reuses it.
                 if (RoomManager.Instance.CurrentParentRoom != null && !RoomManager.Instance.CurrentParentRoom.name.Equals(eventId))
                 {
-                    gameObject = CreateRoom(eventId);
+                    targetRoom = CreateRoom(eventId);
                 }
                 else
                 {
-                    gameObject = RoomManager.Instance.CurrentParentRoom;
+                    targetRoom = RoomManager.Instance.CurrentParentRoom;
                 }
 
                 // last parent room keeping
                 RoomManager.Instance.LastParentRoom = RoomManager.Instance.CurrentParentRoom;
-                RefreshItemAndObjectInRoom(gameObject.transform.Find(gameObject.name));
+                RefreshItemAndObjectInRoom(targetRoom.transform.Find(targetRoom.name));
 
                 PlaySoundEffect("se_move");
 
@@ -282,7 +282,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             {
                 // 遷移がある場合
                 RoomManager.Instance.CurrentParentRoom.SetActive(false);
-                gameObject.gameObject.SetActive(true);
+                targetRoom.SetActive(true);
             }
 
             if (RoomManager.Instance.CurrentParentRoom != null && !RoomManager.Instance.CurrentParentRoom.name.Equals(eventId))
@@ -290,7 +290,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 Destroy(RoomManager.Instance.LastParentRoom);
             }
 
-            RoomManager.Instance.CurrentParentRoom = gameObject;
+            RoomManager.Instance.CurrentParentRoom = targetRoom;
 
             RoomManager.Instance.RefreshCurrentRoomItem(eventId);
 
@@ -366,11 +366,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     Transform backgroundTransform = RoomManager.Instance.CurrentParentRoom.transform.Find("bg_game01_04a");
                     Transform eventAreaTransform = backgroundTransform.Find("EventArea");
 
-                    Transform event1Transform = eventAreaTransform.Find("Event9");
-                    Transform touchPointTransform = event1Transform.Find("TouchPoint");
+                    Transform event9Transform = eventAreaTransform.Find("Event9");
+                    Transform touchPointTransform = event9Transform.Find("TouchPoint");
                     touchPointTransform.gameObject.SetActive(true);
 
-                    Transform objectTransform = event1Transform.Find("Object");
+                    Transform objectTransform = event9Transform.Find("Object");
                     objectTransform.gameObject.SetActive(true);
 
                     objectTransform.GetComponent<SpriteRenderer>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
@@ -379,13 +379,13 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
             // The parent background name is the close-up id minus its last character. For example,
             // "bg_game01_02a" gives "bg_game01_02". A one-character id gives "".
-            GameObject gameObject = RoomManager.Instance.BaseRoom.transform.Find(eventId.Substring(0, eventId.Length - 1)).gameObject;
+            GameObject parentBackground = RoomManager.Instance.BaseRoom.transform.Find(eventId.Substring(0, eventId.Length - 1)).gameObject;
 
-            if (gameObject != null)
+            if (parentBackground != null)
             {
                 Resources.UnloadUnusedAssets();
 
-                if (CheckAvailableToMove(RoomManager.Instance.CurrentRoomItem.roomId, gameObject.name))
+                if (CheckAvailableToMove(RoomManager.Instance.CurrentRoomItem.roomId, parentBackground.name))
                 {
                     PlaySoundEffect("se_move");
 
@@ -398,7 +398,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                     StartFadeAnimation(FadeAnimation.FADE_OUT);
 
-                    GameObject grandChildRect = gameObject.transform.Find(eventId).gameObject;
+                    GameObject grandChildRect = parentBackground.transform.Find(eventId).gameObject;
 
                     if (grandChildRect != null)
                     {
@@ -618,12 +618,12 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     {
         Image sceneImage = null;
         bool hitFlag = false;
-        int cNumFirstZero = 0;
+        int slotIndex = 0;
 
         // initialize
-        for (cNumFirstZero = 0; cNumFirstZero < content.childCount; cNumFirstZero++)
+        for (slotIndex = 0; slotIndex < content.childCount; slotIndex++)
         {
-            RectTransform imageRectTransform = content.GetChild(cNumFirstZero).Find("Image") as RectTransform;
+            RectTransform imageRectTransform = content.GetChild(slotIndex).Find("Image") as RectTransform;
 
             if (!allRefresh)
             {
@@ -631,7 +631,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 if (alreadyExist && imageRectTransform.gameObject.activeInHierarchy && imageRectTransform.GetComponent<Image>().sprite.name.Equals(item.keyIconFileName))
                 {
                     // same item
-                    RectTransform textRectTransform = content.GetChild(cNumFirstZero).Find("Text") as RectTransform;
+                    RectTransform textRectTransform = content.GetChild(slotIndex).Find("Text") as RectTransform;
                     Text text = textRectTransform.GetComponent<Text>();
                     text.text = item.keyCount.ToString();
                     if (!textRectTransform.gameObject.activeInHierarchy)
@@ -639,7 +639,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                         textRectTransform.gameObject.SetActive(true);
                     }
 
-                    sceneImage = content.GetChild(cNumFirstZero).Find("Image").GetComponent<Image>();
+                    sceneImage = content.GetChild(slotIndex).Find("Image").GetComponent<Image>();
 
                     hitFlag = true;
 
@@ -654,7 +654,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                     imageRectTransform.GetComponent<Image>().sprite.name = item.keyIconFileName;
                     imageRectTransform.gameObject.SetActive(true);
 
-                    sceneImage = content.GetChild(cNumFirstZero).Find("Image").GetComponent<Image>();
+                    sceneImage = content.GetChild(slotIndex).Find("Image").GetComponent<Image>();
 
                     hitFlag = true;
 
@@ -668,7 +668,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 {
                     imageRectTransform.GetComponent<Image>().sprite = null;
 
-                    RectTransform textRectTransform = content.GetChild(cNumFirstZero).Find("Text") as RectTransform;
+                    RectTransform textRectTransform = content.GetChild(slotIndex).Find("Text") as RectTransform;
                     Text text = textRectTransform.GetComponent<Text>();
                     text.text = string.Empty;
 
@@ -763,20 +763,20 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
     /// </summary>
     private void ResetItemListDisplay()
     {
-        for (int cNumFirstZero = 0; cNumFirstZero < content.childCount; cNumFirstZero++)
+        for (int slotIndex = 0; slotIndex < content.childCount; slotIndex++)
         {
-            RectTransform imageRectTransform = content.GetChild(cNumFirstZero).Find("Image") as RectTransform;
+            RectTransform imageRectTransform = content.GetChild(slotIndex).Find("Image") as RectTransform;
 
             imageRectTransform.GetComponent<Image>().sprite = null;
 
-            RectTransform textRectTransform = content.GetChild(cNumFirstZero).Find("Text") as RectTransform;
+            RectTransform textRectTransform = content.GetChild(slotIndex).Find("Text") as RectTransform;
             Text text = textRectTransform.GetComponent<Text>();
             text.text = string.Empty;
 
             textRectTransform.gameObject.SetActive(false);
             imageRectTransform.gameObject.SetActive(false);
 
-            Image bgImage = content.GetChild(cNumFirstZero).Find("BackgroundImage").GetComponent<Image>();
+            Image bgImage = content.GetChild(slotIndex).Find("BackgroundImage").GetComponent<Image>();
             if (!bgImage.name.Equals("bg_item01"))
             {
                 bgImage.sprite = spriteAtlasParts.GetSprite("bg_item01");

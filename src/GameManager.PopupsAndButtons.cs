@@ -689,10 +689,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
                 headerScrollContent.anchoredPosition = new Vector2(0, headerScrollContent.anchoredPosition.y);
                 OnChangedScrollByScroll(0);
                 
-                arrowLeft.transform.GetComponent<ArrowBlinker>().stopBlick();
-                arrowRight.transform.GetComponent<ArrowBlinker>().stopBlick();
-                arrowLeft.transform.GetComponent<ArrowBlinker>().startBlick();
-                arrowRight.transform.GetComponent<ArrowBlinker>().startBlick();
+                arrowLeft.transform.GetComponent<ArrowBlinker>().stopBlink();
+                arrowRight.transform.GetComponent<ArrowBlinker>().stopBlink();
+                arrowLeft.transform.GetComponent<ArrowBlinker>().startBlink();
+                arrowRight.transform.GetComponent<ArrowBlinker>().startBlink();
             })));
             
             
@@ -745,10 +745,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
             headerScrollContent.anchoredPosition = new Vector2(0, headerScrollContent.anchoredPosition.y);
             OnChangedScrollByScroll(0);
 
-            arrowLeft.transform.GetComponent<ArrowBlinker>().stopBlick();
-            arrowRight.transform.GetComponent<ArrowBlinker>().stopBlick();
-            arrowLeft.transform.GetComponent<ArrowBlinker>().startBlick();
-            arrowRight.transform.GetComponent<ArrowBlinker>().startBlick();
+            arrowLeft.transform.GetComponent<ArrowBlinker>().stopBlink();
+            arrowRight.transform.GetComponent<ArrowBlinker>().stopBlink();
+            arrowLeft.transform.GetComponent<ArrowBlinker>().startBlink();
+            arrowRight.transform.GetComponent<ArrowBlinker>().startBlink();
             
         })));
         
@@ -857,10 +857,10 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager> {
             headerScrollContent.anchoredPosition = new Vector2(0, headerScrollContent.anchoredPosition.y);
             OnChangedScrollByScroll(0);
             
-            arrowLeft.transform.GetComponent<ArrowBlinker>().stopBlick();
-            arrowRight.transform.GetComponent<ArrowBlinker>().stopBlick();
-            arrowLeft.transform.GetComponent<ArrowBlinker>().startBlick();
-            arrowRight.transform.GetComponent<ArrowBlinker>().startBlick();
+            arrowLeft.transform.GetComponent<ArrowBlinker>().stopBlink();
+            arrowRight.transform.GetComponent<ArrowBlinker>().stopBlink();
+            arrowLeft.transform.GetComponent<ArrowBlinker>().startBlink();
+            arrowRight.transform.GetComponent<ArrowBlinker>().startBlink();
             
         })));
         

@@ -30,13 +30,13 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 currentTouchEventIndex = i;
                 EventItem thisEventItem = currentTouchEvent.eventItemList[i];
 
-                bool isEventAvaliabled = true;
+                bool isEventAvailable = true;
                 if (thisEventItem != null)
                 {
                     // archive flag has been set
                     if (saveData.gameBoolDatas.TryGetValueEx(thisEventItem.eventId, false))
                     {
-                        isEventAvaliabled = false;
+                        isEventAvailable = false;
                     }
                     else
                     {
@@ -79,17 +79,17 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                         if (isLockEvent)
                         {
-                            isEventAvaliabled = false;
+                            isEventAvailable = false;
                         }
                     }
                 }
                 else
                 {
                     // A null entry in the list is never available and is stepped over.
-                    isEventAvaliabled = false;
+                    isEventAvailable = false;
                 }
 
-                if (isEventAvaliabled)
+                if (isEventAvailable)
                 {
                     // When the tap falls outside the allowed touch area, these event types end the
                     // whole scan and mark the tap as consumed; the other types (key events,

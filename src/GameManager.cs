@@ -418,20 +418,18 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
             topView.SetActive(true);
         }
 
-        GridLayoutGroup gr = content.GetComponent<GridLayoutGroup>();
-
-        Image backImage = soundButtonForMenu.GetComponent<Image>();
-        Image scrollFrameImage = soundButton.GetComponent<Image>();
+        Image menuSoundButtonImage = soundButtonForMenu.GetComponent<Image>();
+        Image soundButtonImage = soundButton.GetComponent<Image>();
         // Sprites show the current state: a false "SOUND" means sound is on.
         if (!PlayerPrefsX.GetBool("SOUND"))
         {
-            backImage.sprite = spriteAtlasParts.GetSprite("bt_menu_sound_on");
-            scrollFrameImage.sprite = spriteAtlasParts.GetSprite("bt_sound_on");
+            menuSoundButtonImage.sprite = spriteAtlasParts.GetSprite("bt_menu_sound_on");
+            soundButtonImage.sprite = spriteAtlasParts.GetSprite("bt_sound_on");
         }
         else
         {
-            backImage.sprite = spriteAtlasParts.GetSprite("bt_menu_sound_off");
-            scrollFrameImage.sprite = spriteAtlasParts.GetSprite("bt_sound_off");
+            menuSoundButtonImage.sprite = spriteAtlasParts.GetSprite("bt_menu_sound_off");
+            soundButtonImage.sprite = spriteAtlasParts.GetSprite("bt_sound_off");
         }
 
         // バージョンアウト1.0.0用
@@ -482,9 +480,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
         AdRequest request2 = new AdRequest.Builder().Build();
         bannerView2.LoadAd(request2);
 
-        // Unlike the later calls, menBanner is used without a null check in the non-debug branch,
+        // Unlike the later calls, menuBanner is used without a null check in the non-debug branch,
         // so the MenuAdArea object must carry a ZucksBanner component.
-        ZucksBanner menBanner = MenuAdArea.GetComponent<ZucksBanner>();
+        ZucksBanner menuBanner = MenuAdArea.GetComponent<ZucksBanner>();
 
         if (DebugMode)
         {
@@ -496,9 +494,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
             {
                 bannerView2.Hide();
             }
-            if (menBanner != null)
+            if (menuBanner != null)
             {
-                menBanner.enabled = false;
+                menuBanner.enabled = false;
             }
             HeaderAdArea.SetActive(false);
             FooterAdArea.SetActive(false);
@@ -510,7 +508,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
             // been shown, and Hide is only sent to banners whose flag is set.
             bannerView1.Show();
             bannerView2.Hide();
-            menBanner.enabled = false;
+            menuBanner.enabled = false;
 
             if (bannerView1 != null)
             {
@@ -525,11 +523,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                 }
             }
 
-            if (menBanner != null)
+            if (menuBanner != null)
             {
                 if (MenuAdAreaBootFlag == true)
                 {
-                    menBanner.Hide();
+                    menuBanner.Hide();
                 }
             }
         }
@@ -547,7 +545,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
         AdRequest request2 = new AdRequest.Builder().Build();
         bannerView2.LoadAd(request2);
 
-        ZucksBanner menBanner = MenuAdArea.GetComponent<ZucksBanner>();
+        ZucksBanner menuBanner = MenuAdArea.GetComponent<ZucksBanner>();
 
         if (DebugMode)
         {
@@ -559,9 +557,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
             {
                 bannerView2.Hide();
             }
-            if (menBanner != null)
+            if (menuBanner != null)
             {
-                menBanner.enabled = false;
+                menuBanner.enabled = false;
             }
             HeaderAdArea.SetActive(false);
             FooterAdArea.SetActive(false);
@@ -573,7 +571,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
             bannerView1.Show();
             bannerView2.Show();
             FooterAdAreaBootFlag = true;
-            menBanner.enabled = true;
+            menuBanner.enabled = true;
 
             bool dlgShow = false;
             if (StoryDialog != null && StoryDialog.activeInHierarchy)
@@ -603,11 +601,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                         }
                     }
 
-                    if (menBanner != null)
+                    if (menuBanner != null)
                     {
                         if (MenuAdAreaBootFlag == true)
                         {
-                            menBanner.Hide();
+                            menuBanner.Hide();
                         }
                     }
                 }
@@ -626,11 +624,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                         FooterAdAreaBootFlag = true;
                     }
 
-                    if (menBanner != null)
+                    if (menuBanner != null)
                     {
                         if (MenuAdAreaBootFlag == true)
                         {
-                            menBanner.Hide();
+                            menuBanner.Hide();
                         }
                     }
                 }
@@ -651,9 +649,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                         }
                     }
 
-                    if (menBanner != null)
+                    if (menuBanner != null)
                     {
-                        menBanner.Show();
+                        menuBanner.Show();
                         MenuAdAreaBootFlag = true;
                     }
                 }
@@ -675,11 +673,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                         FooterAdAreaBootFlag = true;
                     }
 
-                    if (menBanner != null)
+                    if (menuBanner != null)
                     {
                         if (MenuAdAreaBootFlag == true)
                         {
-                            menBanner.Hide();
+                            menuBanner.Hide();
                         }
                     }
                 }
@@ -701,11 +699,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                     }
                 }
 
-                if (menBanner != null)
+                if (menuBanner != null)
                 {
                     if (MenuAdAreaBootFlag == true)
                     {
-                        menBanner.Hide();
+                        menuBanner.Hide();
                     }
                 }
             }
@@ -735,7 +733,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
     /// story, so room content never shows under the text. backgroundImageId is not used here;
     /// callers set the background themselves.
     /// </summary>
-    private void DisplayStory(string storyId, string backgroundImageId, bool flag = false)
+    private void DisplayStory(string storyId, string backgroundImageId, bool isOpening = false)
     {
         if (StoryDialog != null)
         {
@@ -751,7 +749,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
             StartFadeAnimation(FadeAnimation.FADE_OUT_IM);
 
             StoryController storyController = StoryDialog.transform.Find("Container/StoryItems/Text").GetComponent<StoryController>();
-            storyController.SetUpForOpening(flag);
+            storyController.SetUpForOpening(isOpening);
             // The scenario list must be assigned before InitAndStart, which starts playback for
             // storyId.
             storyController.scenarioList = StoryItems.GetStoryListFromId(storyId);
@@ -811,11 +809,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                 storyAnimationFlag = false;
 
                 // Stopping before starting resets the blink cycle so both arrows blink in phase.
-                arrowLeft.transform.GetComponent<ArrowBlinker>().stopBlick();
-                arrowRight.transform.GetComponent<ArrowBlinker>().stopBlick();
+                arrowLeft.transform.GetComponent<ArrowBlinker>().stopBlink();
+                arrowRight.transform.GetComponent<ArrowBlinker>().stopBlink();
 
-                arrowLeft.transform.GetComponent<ArrowBlinker>().startBlick();
-                arrowRight.transform.GetComponent<ArrowBlinker>().startBlick();
+                arrowLeft.transform.GetComponent<ArrowBlinker>().startBlink();
+                arrowRight.transform.GetComponent<ArrowBlinker>().startBlink();
 
                 // The opening monologue is shown once per save, only when landing in the first
                 // room. The "keM01" flag is set right after queuing the messages.
@@ -896,11 +894,11 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
     {
         if (!DictionaryExtensions.TryGetValueEx(saveData.gameBoolDatas, "keop1", false))
         {
-            Image imgB = StoryDialog.transform.Find("Container/Background/Image").GetComponent<Image>();
-            imgB.sprite = spriteAtlasBackground.GetSprite("bg_beginnig01");
+            Image storyBackgroundImage = StoryDialog.transform.Find("Container/Background/Image").GetComponent<Image>();
+            storyBackgroundImage.sprite = spriteAtlasBackground.GetSprite("bg_beginnig01");
             // The sprite is renamed to its atlas key. Atlas sprites are clones named with a
             // "(Clone)" suffix, and other code may compare by name.
-            imgB.sprite.name = "bg_beginnig01";
+            storyBackgroundImage.sprite.name = "bg_beginnig01";
 
             DisplayStory("story001", "bg_beginnig01", true);
             DictionaryExtensions.AddOrReplace(saveData.gameBoolDatas, "keop1", true);
@@ -936,7 +934,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
     /// </summary>
     private bool CallKeyEvent001(EventItem thisEventItem)
     {
-        bool isThread = false;
+        bool isStarted = false;
         if (!DictionaryExtensions.TryGetValueEx(saveData.gameBoolDatas, "ke001", false))
         {
             RestrictTouch();
@@ -994,9 +992,9 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>,
                 DictionaryExtensions.AddOrReplace(saveData.gameBoolDatas, "ke001", false);
                 ReleaseTouch();
             }));
-            isThread = true;
+            isStarted = true;
         }
-        return isThread;
+        return isStarted;
     }
 
     /// <summary>

@@ -28,16 +28,16 @@ public static class GimmickItems
         TextAsset gimmickDataFile = Resources.Load("Text/gimmicks") as TextAsset;
         // Each line is one gimmick; the loop skips the last piece, which is the empty text after a
         // trailing newline.
-        string[] gimmickRoteStringArray = gimmickDataFile.text.Split(char.Parse("\n"));
+        string[] gimmickDataLines = gimmickDataFile.text.Split(char.Parse("\n"));
 
         //見たい行のインデックス数のループ処理
-        for (int i = 0, iMax = gimmickRoteStringArray.Length - 1; i < iMax; i++)
+        for (int i = 0, iMax = gimmickDataLines.Length - 1; i < iMax; i++)
         {
             //仕掛けアイテムクラスを作成
             SaveGameFree.GimmickItem addedGimmickItem = new SaveGameFree.GimmickItem();
 
             //タブ文字を抜き出し
-            itemsDataArray = gimmickRoteStringArray[i].Split(char.Parse("\t"));
+            itemsDataArray = gimmickDataLines[i].Split(char.Parse("\t"));
 
             //配列はIDから始まる
             //象徴的なID

@@ -28,16 +28,16 @@ public static class HintItems
         TextAsset hintDataFile = Resources.Load("Text/hints") as TextAsset;
         // One hint per line; the last piece after the final newline is skipped, so the file must
         // end with a newline or its last hint is lost.
-        string[] hintRoteStringArray = hintDataFile.text.Split(char.Parse("\n"));
+        string[] hintDataLines = hintDataFile.text.Split(char.Parse("\n"));
 
         //見たい行のインデックス数のループ処理
-        for (int i = 0, iMax = hintRoteStringArray.Length - 1; i < iMax; i++)
+        for (int i = 0, iMax = hintDataLines.Length - 1; i < iMax; i++)
         {
             //ヒントアイテムクラスを作成
             SaveGameFree.HintItem addedHintItem = new SaveGameFree.HintItem();
             
             //タブ文字を抜き出し
-            itemsDataArray = hintRoteStringArray[i].Split(char.Parse("\t"));
+            itemsDataArray = hintDataLines[i].Split(char.Parse("\t"));
 
             //配列はIDから始まる
             //象徴的なID

@@ -435,14 +435,14 @@ public class SelectHintController : MonoBehaviour {
 			//選択中のヒントのロック画像を非表示
 			if(hintButtonList.Count > selectedIndex) {
 				GameObject hintButton = hintButtonList[selectedIndex];
-				RectTransform hintLockImageRt;
+				RectTransform lockImageRt;
 				if(answerFlag) {
-					hintLockImageRt = hintButton.transform.Find("AnswerLockImage").GetComponent<RectTransform>();
+					lockImageRt = hintButton.transform.Find("AnswerLockImage").GetComponent<RectTransform>();
 				}else {
-					hintLockImageRt = hintButton.transform.Find("HintLockImage").GetComponent<RectTransform>();
+					lockImageRt = hintButton.transform.Find("HintLockImage").GetComponent<RectTransform>();
 				}
-				Image hintLockImage = hintLockImageRt.GetComponent<Image>();
-				hintLockImage.enabled = false;
+				Image lockImage = lockImageRt.GetComponent<Image>();
+				lockImage.enabled = false;
 
 				if(messageDialog1 != null && SingletonMonoBehaviour<GameManager>.Instance.saveData.hintDatas.Count > selectedIndex) {
 					Text messageText = messageDialog1.transform.Find ("Container/MessageBlock/Message").GetComponent<Text> ();
@@ -484,10 +484,10 @@ public class SelectHintController : MonoBehaviour {
 			}
 
 			if(script.hintItem.unlockAnswer) {
-				RectTransform hintLockImageRt;
-				hintLockImageRt = selectHintButton.transform.Find("AnswerLockImage").GetComponent<RectTransform>();
-				Image hintLockImage = hintLockImageRt.GetComponent<Image>();
-				hintLockImage.enabled = true;
+				RectTransform answerLockImageRt;
+				answerLockImageRt = selectHintButton.transform.Find("AnswerLockImage").GetComponent<RectTransform>();
+				Image answerLockImage = answerLockImageRt.GetComponent<Image>();
+				answerLockImage.enabled = true;
 				script.hintItem.unlockAnswer = false;
 			}
 			script.hintItem = SingletonMonoBehaviour<GameManager>.Instance.saveData.hintDatas [i];

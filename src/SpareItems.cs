@@ -27,16 +27,16 @@ public static class SpareItems
         TextAsset spareDataFile = Resources.Load("Text/spares") as TextAsset;
         // One spare per line (spareId, spareDescriptionJP); the last piece after the final
         // newline is skipped, so the file must end with a newline.
-        string[] spareRoteStringArray = spareDataFile.text.Split(char.Parse("\n"));
+        string[] spareDataLines = spareDataFile.text.Split(char.Parse("\n"));
 
         //見たい行のインデックス数のループ処理
-        for (int i = 0, iMax = spareRoteStringArray.Length - 1; i < iMax; i++)
+        for (int i = 0, iMax = spareDataLines.Length - 1; i < iMax; i++)
         {
             //予備アイテムクラスを作成
             SaveGameFree.SpareItem addedSpareItem = new SaveGameFree.SpareItem();
 
             //タブ文字を抜き出し
-            itemsDataArray = spareRoteStringArray[i].Split(char.Parse("\t"));
+            itemsDataArray = spareDataLines[i].Split(char.Parse("\t"));
 
             //予備アイテムID
             addedSpareItem.spareId = itemsDataArray[0];

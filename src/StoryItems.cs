@@ -27,16 +27,16 @@ public static class StoryItems
         TextAsset storyDataFile = Resources.Load("Text/stories") as TextAsset;
         // One page per line (storyId, storyPage, storyDescriptionJP); the last piece after the
         // final newline is skipped, so the file must end with a newline.
-        string[] storyRoteStringArray = storyDataFile.text.Split(char.Parse("\n"));
+        string[] storyDataLines = storyDataFile.text.Split(char.Parse("\n"));
 
         //見たい行のインデックス数のループ処理
-        for (int i = 0, iMax = storyRoteStringArray.Length - 1; i < iMax; i++)
+        for (int i = 0, iMax = storyDataLines.Length - 1; i < iMax; i++)
         {
             //ストーリーアイテムクラスを作成
             SaveGameFree.StoryItem addedStoryItem = new SaveGameFree.StoryItem();
 
             //タブ文字を抜き出し
-            itemsDataArray = storyRoteStringArray[i].Split(char.Parse("\t"));
+            itemsDataArray = storyDataLines[i].Split(char.Parse("\t"));
 
             //ストーリーID
             addedStoryItem.storyId = itemsDataArray[0];
