@@ -28,7 +28,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 bool isEventIdSwapped = false;
                 // The event id is swapped for "gimmick009" so the saved flag and the gimmick
                 // lookup both use the gimmick id. Because eventItem is the list entry itself, the
-                // swap stays on it until line 94 puts the original id back.
+                // swap stays on it until the "gimmick009" branch below puts the original id back.
                 if (eventItem.eventId.Equals("bg_game02_01"))
                 {
                     eventItem.eventId = "gimmick009";
@@ -99,7 +99,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 {
                     if (isEventIdSwapped)
                     {
-                        // This puts back the "bg_game02_01" id swapped out at line 29. subTagFlag
+                        // This puts back the "bg_game02_01" id swapped out above. isEventIdSwapped
                         // is only set when the id became "gimmick009", so this branch always runs
                         // after a swap.
                         eventItem.eventId = "bg_game02_01";
@@ -169,7 +169,7 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
             }
             else
             {
-                // This rolls back the entry added at line 142 when no free inventory slot was
+                // This rolls back the entry added above when no free inventory slot was
                 // found. Without it, save data would hold an item that the grid does not show.
                 saveData.itemDatas.Remove(addKeyItem);
             }
@@ -256,8 +256,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
 
                 PlaySoundEffect("se_move");
 
-                // The fadeAnimation flag stays true for the whole transition and is cleared at
-                // line 273 after the fade-in starts.
+                // The fadeAnimation flag stays true for the whole transition and is cleared in the
+                // delayed callback after the fade-in starts.
                 fadeAnimation = true;
                 CloseAllMoveButtons();
 
@@ -649,8 +649,8 @@ public partial class GameManager : SingletonMonoBehaviour<GameManager>
                 if (!alreadyExist && !imageRectTransform.gameObject.activeInHierarchy)
                 {
                     imageRectTransform.GetComponent<Image>().sprite = spriteAtlasItem.GetSprite(item.keyIconFileName);
-                    // The sprite is renamed to the icon file name because line 567 finds existing
-                    // items by comparing sprite names.
+                    // The sprite is renamed to the icon file name because the same-item check above
+                    // finds existing items by comparing sprite names.
                     imageRectTransform.GetComponent<Image>().sprite.name = item.keyIconFileName;
                     imageRectTransform.gameObject.SetActive(true);
 
