@@ -182,7 +182,7 @@ public class HintTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    // Issue 12, slip 4: after "start over" the list must follow the new save, so a later unlock is kept.
+    // After "start over" the list must follow the new save, so a later unlock is kept.
     [Fact]
     public void WipeRelocksEveryHintAndLaterUnlockIsKept()
     {

@@ -234,7 +234,7 @@ public class RoomTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    // With issue 12 slip 1: the room's Item copy of a close-up pickup is flagged under its own name.
+    // The room's Item copy of a close-up pickup is flagged under its own name.
     [Fact]
     public void LookSpareOpensCloseUpAndAPickupInsideHidesTheRoomCopyForGood()
     {

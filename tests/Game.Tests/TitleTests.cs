@@ -85,7 +85,7 @@ public class TitleTests : GameTest
         Scene.Wait(8);
         Dismiss();
 
-        // The opening story, once seen after the wipe, does not come back at Continue (issue 12, slip 3).
+        // The opening story, once seen after the wipe, does not come back at Continue.
         Press("ButtonClickForHome", 2);
         Press("ButtonClickForContinue", 3.1f);
         Assert.False(Game.StoryDialog.activeSelf);
