@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The hint screen (jobs.md §11): the list, the detail view, and unlocking by a rewarded video.
+// The hint screen: the list, the detail view, and unlocking by a rewarded video.
 public class HintTests : GameTest
 {
     SelectHintController Hints => Scene.Hints;

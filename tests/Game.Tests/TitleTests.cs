@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The title, the menu and the screens around the game (jobs §1, §2.4, §12, §15).
+// The title, the menu and the screens around the game.
 public class TitleTests : GameTest
 {
     // The first room: item005 to pick up at (1, -1) and the ending's key event at (-1, -1); the living room: a spot
